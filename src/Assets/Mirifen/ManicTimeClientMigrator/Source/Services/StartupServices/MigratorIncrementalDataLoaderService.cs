@@ -1,0 +1,135 @@
+using Finkit.ManicTime.Shared.Helpers;
+using Finkit.ManicTime.Shared.Logging;
+using Finkit.ManicTime.Shared.StartupServices;
+using ManicTime.Client.Win.Migrator.Commands.Migrate.Source;
+using Shared.Storage;
+using Shared.Storage.Databases;
+using Shared.Storage.Databases.Sql.Timelines;
+using Shared.Storage.Timelines.ChangeLogs;
+using Shared.Storage.Timelines.ChangeLogs.Indexes.EntityKey;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Timeline = Shared.Storage.Timelines.Timeline;
+
+internal partial class MigrationStartupService : IStartupService
+{
+	private async Task<Tuple<ChangeLog, EntityKeyItem[]>> BuildChangeLogAsync(Timeline targetTimeline, IDatabaseTransaction transaction, CancellationToken token, int index, int total, SourceTimeline sourceTimeline, Dictionary<int, int> idMap)
+	{
+		ChangeLogWriteContext context = new ChangeLogWriteContext();
+		context.Token = token;
+		context.Timeline = targetTimeline;
+		context.Transaction = transaction;
+		context.Owner = this;
+
+		using (PerformanceScope.Start(ResourceStrings.GetString(34771), null))
+		{
+			Log.Info(ResourceStrings.GetString(34808), context.Timeline.TimelineKey.ToString());
+			if (index == 0)
+				return null;
+
+			context.ProgressCallback = progressReport.BeginStep(index, 100 * index / total);
+
+			SqlChangeLog sqlLog = await targetCoreDatabase.GetChangeLogAsync(context.Transaction, context.Timeline.Id, context.Token).ConfigureAwait(false);
+
+			context.SqlLog = sqlLog;
+			context.LastChangeLogId = 0;
+			context.ProcessedCount = 0;
+			context.PendingChanges = new List<Change>();
+			context.EntityKeys = new List<EntityKeyItem>();
+			Dictionary<int, int> activityMap = new Dictionary<int, int>();
+			Dictionary<int, int> groupMap = new Dictionary<int, int>();
+			Dictionary<int, int> timelineMap = new Dictionary<int, int>();
+			Dictionary<int, string> nameMap = new Dictionary<int, string>();
+			Dictionary<string, int> keyMap = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+			Dictionary<string, int> tagMap = new Dictionary<string, int>();
+			Action<Change> changeCallback = context.WriteChange;
+
+			Change[] groupChanges = CreateGroupChanges(sourceTimeline.TypeName, context.Timeline.TimelineKey, activityMap, groupMap, nameMap, keyMap, context.Token);
+
+			Change firstGroupChange = groupChanges.FirstOrDefault();
+			RandomSequence firstSequence = firstGroupChange == null ? null : firstGroupChange.Sequence;
+			Change lastGroupChange = groupChanges.LastOrDefault();
+			RandomSequence lastSequence = lastGroupChange == null ? null : lastGroupChange.Sequence;
+			int remaining = groupChanges.Any() ? groupChanges.Max(DelegateCache.Instance.ChangeSortKey) : 0;
+			EnumerableHelper.Each(groupChanges, changeCallback);
+
+			Change[] tagChanges = CreateTagChanges(sourceTimeline.TypeName, sourceTimeline.Id, activityMap, lastSequence, remaining, context.Token);
+
+			if (firstSequence == null)
+			{
+				Change firstTagChange = tagChanges.FirstOrDefault();
+				firstSequence = firstTagChange == null ? null : firstTagChange.Sequence;
+			}
+			Change lastTagChange = tagChanges.LastOrDefault();
+			RandomSequence lastTagSequence = lastTagChange == null ? null : lastTagChange.Sequence;
+			lastSequence = lastTagSequence ?? lastSequence;
+			remaining = tagChanges.Any() ? tagChanges.Max(DelegateCache.Instance.ChangeSortKeyB) : remaining;
+			EnumerableHelper.Each(tagChanges, changeCallback);
+
+			IDisposable readScope = PerformanceScope.Start(ResourceStrings.GetString(34803), null);
+			Task flushTask = null;
+			try
+			{
+				foreach (SourceActivity[] batch in EnumerableHelper.Batch(sourceReader.ReadActivities(sourceTimeline.Id, context.Token), 1000))
+				{
+					readScope.Dispose();
+					readScope = null;
+
+					using (PerformanceScope.Start(ResourceStrings.GetString(34561), null))
+					{
+						Change[] activityChanges = CreateActivityChanges(sourceTimeline.TypeName, context.Timeline.TimelineKey, batch, activityMap, groupMap, timelineMap, nameMap, keyMap, tagMap, idMap, lastSequence, remaining, context.Token);
+						firstSequence = firstSequence ?? activityChanges.First().Sequence;
+						lastSequence = activityChanges.Last().Sequence;
+						remaining = activityChanges.Max(DelegateCache.Instance.ChangeSortKeyC);
+						EnumerableHelper.Each(activityChanges, changeCallback);
+					}
+
+					using (PerformanceScope.Start(ResourceStrings.GetString(34583), null))
+					{
+						if (flushTask != null)
+							await flushTask.ConfigureAwait(false);
+					}
+
+					flushTask = Task.Run(() => context.WriteChangesAsync(), context.Token);
+					readScope = PerformanceScope.Start(ResourceStrings.GetString(34803), null);
+				}
+			}
+			finally
+			{
+				if (readScope != null)
+					readScope.Dispose();
+			}
+
+			using (PerformanceScope.Start(ResourceStrings.GetString(34583), null))
+			{
+				if (flushTask != null)
+					await flushTask.ConfigureAwait(false);
+			}
+
+			using (PerformanceScope.Start(ResourceStrings.GetString(34780), null))
+			{
+				Tuple<int, int> saveResult = await SaveChangesAsync(context.Transaction, context.PendingChanges, context.LastChangeLogId, context.SqlLog.Id, context.SqlLog.ChangeLog.TableName, true, context.Token).ConfigureAwait(false);
+				context.LastChangeLogId = saveResult.Item1;
+			}
+
+			context.ProgressCallback.Report(index);
+
+			if (firstSequence != null)
+			{
+				SqlChangeLog updatedLog = new SqlChangeLog(context.SqlLog.ChangeLog.WithSequences(firstSequence, lastSequence, null).WithRemaining(remaining), context.SqlLog.Id);
+				sqlLog = await targetCoreDatabase.UpdateChangeLogAsync(context.Transaction, updatedLog, context.Token).ConfigureAwait(false);
+				context.SqlLog = sqlLog;
+			}
+
+			if (context.LastChangeLogId > 0)
+			{
+				await targetCoreDatabase.ExecuteAsync(context.Transaction, ResourceStrings.GetString(34598) + context.SqlLog.ChangeLog.TableName + ResourceStrings.GetString(34608), context.LastChangeLogId, context.Token).ConfigureAwait(false);
+			}
+
+			return Tuple.Create(context.SqlLog.ChangeLog, context.EntityKeys.ToArray());
+		}
+	}
+}

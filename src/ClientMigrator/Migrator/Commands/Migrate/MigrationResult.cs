@@ -1,0 +1,7 @@
+namespace ManicTime.Client.Win.Migrator.Commands.Migrate
+{
+    public static class MigrationResult
+    {
+        public static bool Completed { get; set; }
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ManicTime.Client.Win.Migrator.Commands.Migrate
+{
+    public class ProgressReport
+    {
+        private readonly List<ProgressEntry> processParts = new List<ProgressEntry>();
+
+        private int lastCompletedPercentReported;
+
+        public Action<long> GetReporter(long totalValue, double totalPct)
+        {
+            var reportPart = new ProgressEntry();
+            processParts.Add(reportPart);
+            return value =>
+            {
+                reportPart.Percent = Math.Max(Math.Min(value, totalValue), 0) * totalPct / totalValue;
+                ReportInternal(processParts.Sum(x => x.Percent));
+            };
+        }
+
+        public void ReportCompleted()
+        {
+            ReportInternal(100);
+        }
+
+        private void ReportInternal(double value)
+        {
+            int intValue = (int)value;
+            if (lastCompletedPercentReported != intValue)
+            {
+                lastCompletedPercentReported = intValue;
+                Logger.Log(intValue.ToString());
+            }
+        }
+
+        internal class ProgressEntry
+        {
+            public double Percent { get; set; }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+
+namespace ManicTime.Client.Win.Migrator.Commands
+{
+    public static class CommandArgumentHelper
+    {
+        public static bool TryParse(string arg, string value, string key, Func<string, bool> set) => TryParse(arg, value, key, set, _ => { });
+
+        public static bool TryParse(string arg, string value, string key, Func<string, bool> isValid, Action<string> set)
+        {
+            if (string.Equals(arg, key, StringComparison.OrdinalIgnoreCase))
+            {
+                if (isValid(value))
+                {
+                    set(value);
+
+                    return true;
+                }
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlServerCe;
+using System.IO;
+using System.Threading;
+using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Plugins.FreshBooks;
+using Newtonsoft.Json;
+using Shared.Storage.Sqlite;
+
+namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
+{
+    public partial class SourceDatabaseReader
+    {
+        public IEnumerable<SourceFreshBooksDailyTimeEntryPerProjectDocument> GetFreshBooksDailyTimeEntriesPerProject(CancellationToken cancellationToken)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            using (SingletonHolder177.Create(ResourceStrings.GetString(39591), null))
+            using (SqlCeConnection connection = ConnectionFactory.Open(this, cancellationToken))
+            {
+                string sql = ResourceStrings.GetString(39734);
+                using (IEnumerator<object[]> rows = QueryExecutor.GetRows(CommandBuilder.Create(connection, sql, Array.Empty<KeyValuePair<string, object>>())))
+                {
+                    while (rows.MoveNext())
+                    {
+                        object[] row = rows.Current;
+                        SourceFreshBooksDailyTimeEntryPerProjectDocument document =
+                            JsonConvert.DeserializeObject<SourceFreshBooksDailyTimeEntryPerProjectDocument>(
+                                NullableConverter.AsString(row[0], null), SingletonHolder132.GetSettings());
+                        InstanceHolder90.Set(document, NullableConverter.AsString(row[1], null));
+                        InstanceHolder91.Set(document, NullableConverter.AsString(row[2], null));
+                        yield return document;
+                    }
+                }
+            }
+        }
+    }
+}

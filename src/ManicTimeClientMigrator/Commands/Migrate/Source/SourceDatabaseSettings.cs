@@ -1,0 +1,24 @@
+namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
+{
+    public class SourceDatabaseSettings
+    {
+        private readonly string databaseId;
+
+        private readonly string instanceName;
+
+        private readonly bool? isDefaultInstanceName;
+
+        public string DatabaseId => this.databaseId;
+
+        public string InstanceName => this.instanceName;
+
+        public bool? IsDefaultInstanceName => this.isDefaultInstanceName;
+
+        public SourceDatabaseSettings(string databaseId, string instanceName, bool? isDefaultInstanceName)
+        {
+            this.databaseId = databaseId;
+            this.instanceName = instanceName;
+            this.isDefaultInstanceName = isDefaultInstanceName;
+        }
+    }
+}

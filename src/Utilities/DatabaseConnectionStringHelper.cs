@@ -1,0 +1,34 @@
+using System;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+
+internal static class TripleDesHelper
+{
+    internal static string EncryptTripleDes(string connectionString)
+    {
+        var tdes = new TripleDESCryptoServiceProvider();
+        var key = "123456781234567812345678".Select(c => (byte)c).ToArray();
+        var initVector = "12345678".Select(c => (byte)c).ToArray();
+        var encryptor = tdes.CreateEncryptor(key, initVector);
+
+        var connectionStringBytes = Convert.FromBase64String(connectionString);
+
+        var encryptedConnectionString = encryptor.TransformFinalBlock(connectionStringBytes, 0, connectionStringBytes.Length);
+        return Encoding.UTF8.GetString(encryptedConnectionString);
+    }
+
+    internal static string DecryptTripleDes(string protectedConnectionString)
+    {
+        var tdes = new TripleDESCryptoServiceProvider();
+        var key = "123456781234567812345678".Select(c => (byte)c).ToArray();
+        var initVector = "12345678".Select(c => (byte)c).ToArray();
+        var encryptor = tdes.CreateDecryptor(key, initVector);
+
+        var connectionStringBytes = Encoding.UTF8.GetBytes(protectedConnectionString);
+
+        var decryptedConnectionString = encryptor.TransformFinalBlock(connectionStringBytes, 0, connectionStringBytes.Length);
+
+        return Convert.ToBase64String(decryptedConnectionString);
+    }
+}
