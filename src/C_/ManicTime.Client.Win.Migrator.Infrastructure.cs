@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Autofac;
-using Finkit.ManicTime.Shared.Extensions;
-using Finkit.ManicTime.Shared.Helpers;
-using Finkit.ManicTime.Shared.Ioc;
+using Oblatix.ManicTime.Shared.Helpers;
+using Oblatix.ManicTime.Shared.Ioc;
 
 namespace ManicTime.Client.Win.Migrator.Infrastructure
 {
@@ -66,7 +65,7 @@ namespace ManicTime.Client.Win.Migrator.Infrastructure
 
             this.instances.Each((instance) => containerBuilder.RegisterInstance(instance.Key).As(instance.Value.ToArray()));
             containerBuilder.Register(context => container).As<IContainer>();
-            containerBuilder.RegisterType<Shared.Storage.Sqlite.SqliteDatabaseProvider>().AsSelf().As<Shared.Storage.Sqlite.ISqliteDatabaseProvider>();
+            containerBuilder.RegisterType<global::Shared.Storage.Sqlite.SqliteDatabaseProvider>().AsSelf().As<global::Shared.Storage.Sqlite.ISqliteDatabaseProvider>();
             this.bindComponents(containerBuilder);
             container = containerBuilder.Build();
             this.configured = true;

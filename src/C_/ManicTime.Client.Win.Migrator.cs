@@ -3,10 +3,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using Autofac;
 using Autofac.Builder;
-using Finkit.ManicTime.Shared.Helpers;
-using Finkit.ManicTime.Shared.Ioc;
-using Finkit.ManicTime.Shared.StartupServices;
+using Oblatix.ManicTime.Shared.Helpers;
+using Oblatix.ManicTime.Shared.Ioc;
+using Oblatix.ManicTime.Shared.StartupServices;
 using ManicTime.Client.Win.Migrator.CommandLineParsing;
+using ManicTime.Client.Win.Migrator.Commands.Migrate;
 using Shared.Storage.Sqlite;
 
 namespace ManicTime.Client.Win.Migrator
@@ -31,7 +32,7 @@ namespace ManicTime.Client.Win.Migrator
             bool createWindowsService = commandLineParserResult.CreateWindowsService == true;
             if (createWindowsService)
             {
-                this.startupServiceRegistry.Register();
+                this.startupServiceRegistry.AddMigrateCommandStartupServices();
             }
             else
             {

@@ -1,11 +1,9 @@
 using System.Threading.Tasks;
 using Autofac;
 using Autofac.Builder;
-using Oblatix.ManicTime.Common;
 using Oblatix.ManicTime.Shared;
 using Oblatix.ManicTime.Shared.AppSettings;
 using Oblatix.ManicTime.Shared.Logging;
-using Oblatix.ManicTime.Shared.UI;
 using ManicTime.Client.Win.Migrator.Commands.Migrate;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Target.ActiveTag;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Target.RecentSearch;
@@ -31,7 +29,7 @@ namespace ManicTime.Client.Win.Migrator
 
             builder.Register<IGlobalAppSettingsSnapshot>(c => c.Resolve<GlobalAppSettings>());
 
-            builder.Register(c => new SqlDocumentDatabase(c.Resolve<SqliteDocumentDatabaseProvider>(), c.Resolve<SqliteSequence>())).SingleInstance();
+            builder.Register(c => new SqlDocumentDatabase(c.Resolve<SqliteDocumentDatabaseProvider>(), c.Resolve<SqliteSequence>())).As<DocumentDatabase>().AsSelf().SingleInstance();
             builder.RegisterType<TargetCoreDatabase>().SingleInstance();
             builder.RegisterType<StatisticsDatabase>().SingleInstance();
             builder.RegisterType<TimesheetDatabase>().SingleInstance();
@@ -44,6 +42,8 @@ namespace ManicTime.Client.Win.Migrator
 
             builder.RegisterType<ProtectedStringCodec>().As<ImportSink>();
             builder.RegisterType<ProgressReport>().SingleInstance();
+            builder.RegisterType<MigrateConfigurationStartupService>();
+            builder.RegisterType<MigrationStartupService>();
         }
     }
 

@@ -8,6 +8,7 @@ using Oblatix.ManicTime.Shared;
 using Oblatix.ManicTime.Shared.AppSettings;
 using Oblatix.ManicTime.Shared.StartupServices;
 using Shared.Storage.Sqlite;
+using FileCopier = ManicTime.Client.Win.Migrator.Infrastructure.FileHelper;
 
 namespace ManicTime.Client.Win.Migrator.Commands.Migrate
 {
@@ -105,7 +106,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate
 
         private void VerifySourceDatabase(MigrateConfiguration configuration, CancellationToken cancellationToken)
         {
-            SourceDatabaseVerifier.Create(configuration.SourceDatabasePath, configuration.DatabasePassword).Verify(cancellationToken);
+            new SourceDatabaseReader(configuration.SourceDatabasePath, configuration.DatabasePassword).AssertPassword(cancellationToken);
         }
 
         public Task StopAsync(CancellationToken cancellationToken)

@@ -12,6 +12,7 @@ namespace ManicTime.Client.Win.Migrator.Infrastructure.ConsoleWriting
             {
                 Console.ForegroundColor = entry.GetColor();
                 Console.WriteLine(entry.Text);
+                Console.ResetColor();
             }
         }
     }

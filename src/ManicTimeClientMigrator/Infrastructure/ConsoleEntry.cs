@@ -6,6 +6,10 @@ namespace ManicTime.Client.Win.Migrator.Infrastructure.ConsoleWriting
         {
         }
 
+        public string Text => this is Error error ? error.Message : this is Info info ? info.Message : $"{((Progress)this).Value} %";
+
+        public System.ConsoleColor GetColor() => this is Error ? System.ConsoleColor.Red : this is Progress ? System.ConsoleColor.DarkGray : System.ConsoleColor.Gray;
+
         public class Error : ConsoleEntry
         {
             public string Message { get; }

@@ -2,6 +2,6 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate
 {
     public static class MigrationResult
     {
-        public static bool Completed { get; set; }
+        public static bool IsSuccessful { get; set; }
     }
 }

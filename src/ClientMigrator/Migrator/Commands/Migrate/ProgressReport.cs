@@ -4,13 +4,13 @@ using System.Linq;
 
 namespace ManicTime.Client.Win.Migrator.Commands.Migrate
 {
-    public class ProgressReport
+    public class ProgressReport : IDisposable
     {
         private readonly List<ProgressEntry> processParts = new List<ProgressEntry>();
 
         private int lastCompletedPercentReported;
 
-        public Action<long> GetReporter(long totalValue, double totalPct)
+        public Action<long> CreateProgressHandler(long totalValue, double totalPct)
         {
             var reportPart = new ProgressEntry();
             processParts.Add(reportPart);
@@ -19,6 +19,14 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate
                 reportPart.Percent = Math.Max(Math.Min(value, totalValue), 0) * totalPct / totalValue;
                 ReportInternal(processParts.Sum(x => x.Percent));
             };
+        }
+
+        public Action<long> BeginStep(long totalValue, double totalPct) => CreateProgressHandler(totalValue, totalPct);
+
+        public void Dispose()
+        {
+            processParts.Clear();
+            lastCompletedPercentReported = 0;
         }
 
         public void ReportCompleted()
@@ -32,7 +40,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate
             if (lastCompletedPercentReported != intValue)
             {
                 lastCompletedPercentReported = intValue;
-                Logger.Log(intValue.ToString());
+                Infrastructure.ConsoleWriting.MigratorConsoleWriter.Write(new Infrastructure.ConsoleWriting.ConsoleEntry.Progress(intValue));
             }
         }
 
