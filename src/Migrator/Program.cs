@@ -19,6 +19,7 @@ internal class Program
 
     private static int Main(string[] args)
     {
+        Watch.Start();
         AppDomain.CurrentDomain.AssemblyResolve += OnAssemblyResolve;
 
         var tokenSource = new CancellationTokenSource();

@@ -32,7 +32,7 @@ internal partial class MigrationStartupService : IStartupService
         var lGroupListsById = new Dictionary<int, SourceGroupList>();
         if (lGroupListIdentifiers.Any())
         {
-            sourceReader.ReadGroupLists(lGroupListIdentifiers, aCancellationToken)
+            sourceReader.GetGroupLists(lGroupListIdentifiers, aCancellationToken)
                 .Each(o => lGroupListsById.Add(o.Id, o));
 
             var lMissingGroupListIdentifiers = lGroupListIdentifiers.Where(o => !lGroupListsById.ContainsKey(o)).ToArray();
@@ -53,7 +53,7 @@ internal partial class MigrationStartupService : IStartupService
         var lGroupsById = new Dictionary<int, SourceGroup>();
         if (lGroupIdentifiers.Any())
         {
-            sourceReader.ReadGroups(lGroupIdentifiers, aCancellationToken)
+            sourceReader.GetGroups(lGroupIdentifiers, aCancellationToken)
                 .Each(o => lGroupsById.Add(o.Id, o));
 
             var lMissingIdentifiers = lGroupIdentifiers.Where(o => !lGroupsById.ContainsKey(o)).ToArray();
@@ -73,7 +73,7 @@ internal partial class MigrationStartupService : IStartupService
         var lFoldersById = new Dictionary<int, SourceFolder>();
         if (lFolderIdentifiers.Any())
         {
-            sourceReader.ReadFolders(lFolderIdentifiers, aCancellationToken)
+            sourceReader.GetFolders(lFolderIdentifiers, aCancellationToken)
                 .Each(o => lFoldersById.Add(o.Id, o));
 
             var lMissingFolderIdentifiers = lFolderIdentifiers.Where(o => !lFoldersById.ContainsKey(o)).ToArray();
@@ -174,7 +174,7 @@ internal partial class MigrationStartupService : IStartupService
         return new EntityKeyItem(aChange.EntityType, Describe(aChange.GetValues().GetValue<object>(lEntityKeyColumn)), aChange.Entity.Id, aChange.Id);
     }
 
-    private static string Describe(object aValue) => EntityKeysHelper.CreateEntityKeyString(Convert.ToString(aValue));
+    private static string Describe(object aValue) => EntityKeysHelper.CreateEntityKeyString(aValue is int[] lIds ? string.Join(ResourceStrings.GetString(33990), lIds) : Convert.ToString(aValue));
 
     #endregion Static private method(s)
 }

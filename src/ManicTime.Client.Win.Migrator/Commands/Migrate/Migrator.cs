@@ -6,8 +6,6 @@ using Oblatix.ManicTime.Shared.DeviceInformation;
 using Oblatix.ManicTime.Shared.StartupServices;
 using ManicTime.Client.Win.Migrator.Commands.Migrate;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Source;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Shortcuts;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Tag;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Target.ActiveTag;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Target.PinnedTags;
@@ -78,15 +76,15 @@ internal partial class MigrationStartupService : IStartupService
         this.tagCombinationListDatabase = tagCombinationListDatabase;
         this.importSink = importSink;
         this.changeLogEntityKeyIndexDatabase = entityKeyIndexDatabase;
-        sqlDatabase = rawDatabase.Create(new SqliteDatabaseOptions(appSettings.Snapshot.Get<string>("DatabaseConnectionString"), configuration.SourceFileName, null));
-        sourceReader = new SourceDatabaseReader(configuration.SourceFolder, configuration.SourceFileName);
+        sqlDatabase = rawDatabase.Create(new SqliteDatabaseOptions(appSettings.Snapshot.Get<string>("DatabaseConnectionString"), null, null));
+        sourceReader = new SourceDatabaseReader(configuration.SourceDatabasePath, configuration.DatabasePassword);
     }
 
     private void ApplyTagShortcuts(ref DynamicSettings dynamicSettings, CancellationToken cancellationToken)
     {
         using (var disposable = TimeMeasure.Start("ReadTagShortcuts", null))
         {
-            TagShortcut[] shortcuts = TagShortcutReader.Read(sourceReader, cancellationToken);
+            TagShortcut[] shortcuts = TagShortcutConverter.ConvertTagShortcuts(sourceReader, cancellationToken);
 
             if (shortcuts.Any())
             {

@@ -15,7 +15,7 @@ internal partial class MigrationStartupService : IStartupService
         {
             Logger.Log("Reading recent searches");
 
-            var recentSearches = this.sourceReader.ReadRecentSearches(migrationInfo, cancellationToken);
+            var recentSearches = RecentSearchMigrator.MigrateRecentSearches(this.sourceReader, migrationInfo, cancellationToken);
 
             if (recentSearches == null)
                 return;
@@ -30,7 +30,7 @@ internal partial class MigrationStartupService : IStartupService
         {
             Logger.Log(ResourceStrings.GetString(34544));
 
-            var quickBooksSettings = this.sourceReader.ReadQuickBooksSettings(cancellationToken);
+            var quickBooksSettings = QuickBooksSettingsMigrator.MigrateQuickBooksSettings(this.sourceReader, cancellationToken);
 
             if (quickBooksSettings == null)
                 return;
@@ -47,10 +47,10 @@ internal partial class MigrationStartupService : IStartupService
 
             var settings = new DynamicSettings();
 
-            MigrateGeneralSettings(migrationInfo, ref settings, cancellationToken);
-            MigrateTimelineSettings(ref settings, cancellationToken);
-            MigrateTagSettings(ref settings, cancellationToken);
-            MigrateReportSettings(ref settings, cancellationToken);
+            ApplyTargetSettings(migrationInfo, ref settings, cancellationToken);
+            UpdateSettingsFromSource(ref settings, cancellationToken);
+            ApplyTagShortcuts(ref settings, cancellationToken);
+            ApplyPinnedTags(ref settings, cancellationToken);
 
             await this.settingsDatabase.SaveAsync(settings, cancellationToken).ConfigureAwait(false);
         }
@@ -62,7 +62,7 @@ internal partial class MigrationStartupService : IStartupService
         {
             Logger.Log(ResourceStrings.GetString(34397));
 
-            var tagSourceInstances = this.sourceReader.ReadTagSourceInstances(migrationInfo, cancellationToken);
+            var tagSourceInstances = TagSourceHelper.CreateTagSourceInstanceDocuments(this.sourceReader, migrationInfo, cancellationToken);
             var tagSourceIdMap = new Dictionary<int, int>();
 
             foreach (var tagSourceInstance in tagSourceInstances)
@@ -72,13 +72,13 @@ internal partial class MigrationStartupService : IStartupService
 
                 var savedDocument = await this.tagSourceInstanceDatabase.SaveAsync(document, cancellationToken).ConfigureAwait(false);
 
-                tagSourceIdMap.Add(sourceId, savedDocument.Id);
+                tagSourceIdMap.Add(sourceId, savedDocument.TagSourceInstanceId);
             }
 
-            var tagCombinationLists = this.sourceReader.ReadTagCombinationLists(tagSourceIdMap, cancellationToken);
+            var tagCombinationLists = TagSourceHelper.CreateTagSourceInstanceCacheDocuments(this.sourceReader, tagSourceIdMap, cancellationToken);
 
             foreach (var tagCombinationList in tagCombinationLists)
-                await this.tagCombinationListDatabase.SaveAsync(tagCombinationList, cancellationToken).ConfigureAwait(false);
+                await this.tagCombinationListDatabase.SaveTagCombinationListAsync(tagCombinationList, cancellationToken).ConfigureAwait(false);
         }
     }
 }

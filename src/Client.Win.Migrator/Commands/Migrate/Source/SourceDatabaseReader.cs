@@ -21,7 +21,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
 						string text2 = (string)item[3];
 						yield return new SourceGroup
 						{
-							Id = (byte[])item[0],
+							ResourceId = (byte[])item[0],
 							ResourceKey = text,
 							Position = (int)item[2],
 							Directory = (string.IsNullOrEmpty(text2) ? null : OdbcPrefix.Construct(text2))

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core;
 using Shared.Storage.Databases;
 
@@ -24,6 +25,20 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate
         public void SetPrimaryServer(int? primarySourceServerId)
         {
             PrimarySourceServerId = primarySourceServerId;
+        }
+
+        public int? TagCategoryId { get; set; }
+
+        public Dictionary<int, ViewTimeline> ViewTimelines => sourceTimelineIdToTargetTimelineMap;
+
+        public IEnumerable<ViewTimeline> TargetViewTimelines => sourceTimelineIdToTargetTimelineMap.Values;
+
+        public Dictionary<int, string> TimelineKeys => sourceTimelineIdToTargetTimelineMap.ToDictionary(pair => pair.Key, pair => pair.Value.TimelineKey);
+
+        // a server timeline's address names the source server; it becomes the id of that server's migrated settings
+        public bool TryGetPrevTimelineDisplayName(int sourceServerId, out string targetServerId)
+        {
+            return sourceServerIdToTargetServerIdMap.TryGetValue(sourceServerId, out targetServerId);
         }
     }
 }

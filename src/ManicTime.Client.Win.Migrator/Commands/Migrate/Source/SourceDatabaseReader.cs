@@ -1,31 +1,13 @@
 using System.Collections.Generic;
 using System.Threading;
 
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Activities;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.CalendarItems;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Category;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Clock;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Features;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Plugin;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Plugins.AutoTagTimeline.Db;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Plugins.DinamicGroup.Db;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Plugins.EventsFromXml.Db;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Plugins.GitIntegration.Dto;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Plugins.TrackingTimeClock.Db;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.RecentSearch;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.SourceSearchHistory.SourceSearchHistoryItem;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Statistics;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Tags;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Timesheets;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.UI;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.TasksToDos.Dto;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Server;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Target.TimelineGrouping.Dto;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.TimelineState.Dto;
 
 using Shared.Storage.Sqlite;
 
-using Storage;
 
 namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source {
     public partial class SourceDatabaseReader {

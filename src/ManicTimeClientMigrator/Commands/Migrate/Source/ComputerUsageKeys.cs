@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Finkit.ManicTime.Shared.Helpers;
+using Oblatix.ManicTime.Shared.Helpers;
 
 namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using Finkit.ManicTime.Shared.DocumentTracking;
-using Finkit.ManicTime.Shared.Helpers;
+using Oblatix.ManicTime.Shared.DocumentTracking;
+using Oblatix.ManicTime.Shared.Helpers;
 
 namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
 {

@@ -32,6 +32,13 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
 
         public string TextData => this.textData;
 
+        public int Id => this.activityId;
+
+        public SourceActivity(int activityId, string displayName, long groupId, long groupListId, DateTimeOffset startTime, DateTimeOffset endTime, string textData)
+            : this(activityId, displayName, (int?)groupId, (int?)groupListId, startTime, endTime, textData)
+        {
+        }
+
         public SourceActivity(int activityId, string displayName, int? groupId, int? groupListId, DateTimeOffset startTime, DateTimeOffset endTime, string textData)
         {
             this.activityId = activityId;

@@ -22,7 +22,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                     var (id, name, dbFolderPath, createdAtUtc) = ((string, string, string, string))(row[0], row[1], row[2], row[3]);
                     yield return new SourceServer
                     {
-                        Id = id,
+                        Identifier = id,
                         Name = name,
                         DbFolderPath = dbFolderPath,
                         CreatedAtUtc = createdAtUtc
@@ -74,7 +74,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
         }
 
         /* FRESHBOOKS */
-        public IEnumerable<SourceFreshBooksDailyTimeEntryPerProjectDocument> GetFreshBooksDailyTimeEntryPerProjectDocuments(CancellationToken cancellationToken)
+        public IEnumerable<SourceFreshBooksDailyTimeEntryPerProjectDocument> GetFreshBooksDailyTimeEntryPerProjectDocumentsFromPluginDatabase(CancellationToken cancellationToken)
         {
             using (var connection = SqlHelper.CreateConnectionForDatabaseFile(Path.Combine(Constants.PluginDatabaseFreshBooks), cancellationToken))
             {

@@ -9,7 +9,7 @@ using ManicTime.Client.Win.Migrator.Commands.Migrate.Target;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Plugins.FreshBooks;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.TagSource;
 using Newtonsoft.Json;
-using Finkit.ManicTime.Shared.Database;
+using Oblatix.ManicTime.Shared.Database;
 using Shared.Storage;
 
 namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source

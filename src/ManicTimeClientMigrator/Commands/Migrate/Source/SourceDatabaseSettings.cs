@@ -14,6 +14,12 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
 
         public bool? IsDefaultInstanceName => this.isDefaultInstanceName;
 
+        public string DataFolder { get; set; }
+
+        public bool? IsCustomDataFolder { get; set; }
+
+        public string ConnectionString { get; set; }
+
         public SourceDatabaseSettings(string databaseId, string instanceName, bool? isDefaultInstanceName)
         {
             this.databaseId = databaseId;

@@ -9,6 +9,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source {
         public string DisplayName => _displayName;
         public int Color => _color;
         public string Key => _key;
+        public int Id => _folderId;
 
         public SourceFolder(int folderId, string displayName, int color, string key) {
             _folderId = folderId;

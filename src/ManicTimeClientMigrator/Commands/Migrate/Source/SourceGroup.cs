@@ -21,6 +21,18 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source {
         public string Key => _key;
         public bool DeleteWhenNotUsed => _deleteWhenNotUsed;
         public bool SkipColor => _skipColor;
+        public int Id => _groupId;
+        public byte[] ResourceId { get; set; }
+        public string ResourceKey { get; set; }
+        public int Position { get; set; }
+        public string Directory { get; set; }
+
+        public SourceGroup() {
+        }
+
+        public SourceGroup(int groupId, string displayName, int color, int? folderId, int? parentGroupId, long version, string textData, string key, System.DateTime createdAt, System.DateTime modifiedAt)
+            : this(groupId, displayName, color, null, null, folderId, textData, key, false, false) {
+        }
 
         public SourceGroup(int groupId, string displayName, int color, byte[] icon16, byte[] icon32, int? folderId, string textData, string key, bool deleteWhenNotUsed, bool skipColor) {
             _groupId = groupId;

@@ -9,6 +9,11 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source {
         public bool DeleteWhenNotUsed => _deleteWhenNotUsed;
         public int? Color => _color;
         public int[] GroupIds => _groupIds;
+        public int Id => _groupListId;
+
+        public SourceGroupList(int groupListId, System.DateTime createdAt, long color, int[] groupIds)
+            : this(groupListId, false, (int)color, groupIds) {
+        }
 
         public SourceGroupList(int groupListId, bool deleteWhenNotUsed, int? color, int[] groupIds) {
             _groupListId = groupListId;

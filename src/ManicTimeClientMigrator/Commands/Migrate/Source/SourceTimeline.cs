@@ -19,6 +19,12 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source {
         public string SourceAddress => _sourceAddress;
         public int UpdateInterval => _updateInterval;
         public string TextData => _textData;
+        public int Id => _timelineId;
+        public string Type => _sourceTypeName;
+        public string SchemaName => _typeName;
+        public string GetTextData() => _textData;
+        public int MigrationStatus => MigrationStartupService.DelegateCache.Instance.GetTimelineMigrationStatus(this);
+        public int ApplicationTimelineStatus => MigrationStartupService.DelegateCache.Instance.GetApplicationTimelineStatus(this);
         public SourceTimeline(int timelineId, string typeName, string displayName, int displayOrder, string genericTypeName, string sourceTypeName, string sourceAddress, int updateInterval, string textData) {
             _timelineId = timelineId;
             _typeName = typeName;

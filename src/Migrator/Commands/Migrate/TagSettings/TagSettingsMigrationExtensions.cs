@@ -18,11 +18,11 @@ internal static partial class ServerMigration
   {
     SourceServer[] servers = reader.ReadServers(token).ToArray();
 
-    SourceServerDocument[] documents = reader.ReadServerDocuments(token).ToArray();
+    SourceServerDocument[] documents = reader.GetServerDocuments(token).ToArray();
 
-    SourceTimelineShare[] shares = reader.ReadTimelineShares(token).ToArray();
+    SourceTimelineShare[] shares = reader.GetTimelineShares(token).ToArray();
 
-    IEnumerable<SourceTimeline> timelines = reader.ReadTimelines(token);
+    IEnumerable<SourceTimeline> timelines = reader.GetTimelines(token);
 
     if (!servers.Any())
     {
@@ -51,7 +51,7 @@ internal static partial class ServerMigration
                 timelinesForServer,
                 s == selectedServer,
                 target);
-              migrationInfo.ServerIds.Add(s.Id, configuration.Id);
+              migrationInfo.SourceServerIdToTargetServerIdMap.Add(s.Id, configuration.Id);
               return configuration;
                                 }).ToArray();
 

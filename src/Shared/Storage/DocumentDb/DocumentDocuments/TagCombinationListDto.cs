@@ -1,3 +1,5 @@
+using Newtonsoft.Json;
+
 namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.TagSource
 {
   public class TagCombinationListDto
@@ -9,6 +11,27 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.TagSource
     public string CacheTimestamp { get; set; }
 
     public TagCombinationDto[] TagCombinations { get; set; }
+
+    [JsonIgnore]
+    public int Id
+    {
+      get => TagCombinationListId;
+      set => TagCombinationListId = value;
+    }
+
+    [JsonIgnore]
+    public TagCombinationDto[] Combinations
+    {
+      get => TagCombinations;
+      set => TagCombinations = value;
+    }
+
+    [JsonIgnore]
+    public string Version
+    {
+      get => CacheTimestamp;
+      set => CacheTimestamp = value;
+    }
   }
 
   public class TagCombinationDto

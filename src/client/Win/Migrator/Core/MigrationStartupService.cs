@@ -7,13 +7,10 @@ using ManicTime.Client.Win.Migrator.Commands.Migrate;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Source;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Plugins.AutoTagTimeline.Dto;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.RecentSearch;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.SharedRule;
-using ManicTime.Client.Win.Migrator.Commands.Migrate.Source.SynchronizationRules;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Target;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Target.ActiveTag;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Server;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Statistics;
-using Oblatix.ManicTime.Common;
 using Oblatix.ManicTime.Shared.StartupServices;
 using Shared.Storage.Timesheets;
 using ManicTime.Client.Win.Migrator.Commands;
@@ -21,24 +18,15 @@ using ManicTime.Client.Win.Migrator.CommandLineParsing;
 
 internal partial class MigrationStartupService : IStartupService
 {
-    private async Task RunMigrationStepsAsync(MigrationInfo info, CancellationToken cancellationToken)
-    {
-        await MigrateDatabaseAsync(info, cancellationToken).ConfigureAwait(false);
-        await MigrateSettingsAsync(cancellationToken).ConfigureAwait(false);
-        await MigrateRulesAsync(cancellationToken).ConfigureAwait(false);
-        await MigrateChangeLogAsync(info, cancellationToken).ConfigureAwait(false);
-        await MigrateRecentSearchesAsync(cancellationToken).ConfigureAwait(false);
-    }
-
     private async Task MigrateStatisticsAsync(CancellationToken cancellationToken)
     {
         using (Logger.BeginScope(ResourceStrings.GetString(34636), null))
         {
             Logger.Info(ResourceStrings.GetString(34653));
-            StatisticsGroupDto[] groups = sourceReader.GetStatisticsGroups(cancellationToken);
+            StatisticsGroupDto[] groups = StatisticsGroupConverter.CreateStatisticsGroups(sourceReader, cancellationToken);
             foreach (StatisticsGroupDto group in groups)
             {
-                await statisticsDatabase.SaveGroupAsync(group, cancellationToken).ConfigureAwait(false);
+                await statisticsDatabase.SaveAsync(group, cancellationToken).ConfigureAwait(false);
             }
         }
     }
@@ -48,7 +36,7 @@ internal partial class MigrationStartupService : IStartupService
         using (Logger.BeginScope(ResourceStrings.GetString(34661), null))
         {
             Logger.Info(ResourceStrings.GetString(34683));
-            Timesheet[] timesheets = sourceReader.GetTimesheets(info, cancellationToken);
+            Timesheet[] timesheets = MigrationHelpers.ExportTimesheets(sourceReader, info, cancellationToken);
             foreach (Timesheet timesheet in timesheets)
             {
                 await timesheetDatabase.SaveTimesheetAsync(timesheet, cancellationToken).ConfigureAwait(false);
@@ -65,25 +53,25 @@ internal partial class MigrationStartupService : IStartupService
             LastActiveTagController controller = sourceReader.GetLastActiveTagController(cancellationToken);
             if (controller != null)
             {
-                await lastActiveTagDatabase.SaveLastActiveTagControllerAsync(controller, cancellationToken).ConfigureAwait(false);
+                await lastActiveTagDatabase.UpdateLastActiveTagControllerAsync(controller, cancellationToken).ConfigureAwait(false);
             }
 
             LastStopwatchTag stopwatchTag = sourceReader.GetLastStopwatchTag(cancellationToken);
             if (stopwatchTag != null)
             {
-                await lastActiveTagDatabase.SaveLastStopwatchTagAsync(stopwatchTag, cancellationToken).ConfigureAwait(false);
+                await lastActiveTagDatabase.UpdateLastStopwatchTagAsync(stopwatchTag, cancellationToken).ConfigureAwait(false);
             }
 
             LastTimerDurations timerDurations = sourceReader.GetLastTimerDurations(cancellationToken);
             if (timerDurations != null)
             {
-                await lastActiveTagDatabase.SaveLastTimerDurationsAsync(timerDurations, cancellationToken).ConfigureAwait(false);
+                await lastActiveTagDatabase.UpdateLastTimerDurationsAsync(timerDurations, cancellationToken).ConfigureAwait(false);
             }
 
             LastPomodoroTag pomodoroTag = sourceReader.GetLastPomodoroTag(cancellationToken);
             if (pomodoroTag != null)
             {
-                await lastActiveTagDatabase.SaveLastPomodoroTagAsync(pomodoroTag, cancellationToken).ConfigureAwait(false);
+                await lastActiveTagDatabase.UpdateLastPomodoroTagAsync(pomodoroTag, cancellationToken).ConfigureAwait(false);
             }
         }
     }

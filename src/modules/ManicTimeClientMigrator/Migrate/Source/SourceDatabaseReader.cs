@@ -26,7 +26,7 @@ public partial class SourceDatabaseReader
             $"Data Source={databasePath};Persist Security Info=False;"
             + (string.IsNullOrWhiteSpace(databasePassword)
                 ? string.Empty
-                : $";Password={PasswordBytesEncoder.Protect(databasePassword, nameof(databasePassword), nameof(SourceDatabaseReader))}{nameof(databasePassword)}");
+                : $";Password={databasePassword}");
     }
 
     public SourceDatabaseSettings GetDatabaseSettings(CancellationToken cancellationToken)
@@ -46,9 +46,9 @@ public partial class SourceDatabaseReader
     {
         const string command = @"
 SELECT
-	  [DateTimeId]
-	, [DocumentId]
-	, [Key]
+	  [Id], [TypeName], [DisplayName]
+	, [DisplayOrder], [GenericTypeName], [SourceTypeName]
+	, [SourceAddress], [UpdateInterval], [TextData]
 FROM TimeLine
 ORDER BY Id ASC";
 
@@ -304,7 +304,7 @@ SELECT
     ,[OriginalText]
     ,[FolderNumber]
 FROM [Activity]
-WHERE [TimeLineId] = @TimelineId";
+WHERE [TimeLineId] = @TimelineId ORDER BY [StartIndex], [Id]";
 
         using var connection = GetConnection(cancellationToken);
         cancellationToken.ThrowIfCancellationRequested();

@@ -6,7 +6,7 @@ internal class QuickBooksSettingsMigrator
 {
   public static QuickBooksSettings MigrateQuickBooksSettings(SourceDatabaseReader reader, CancellationToken cancellationToken)
   {
-    var sourceSettings = reader.GetQuickBooksSettings(cancellationToken);
+    var sourceSettings = reader.GetQuickBooksExportSettings(cancellationToken);
     if (sourceSettings == null)
       return null;
     var settings = new QuickBooksSettings();

@@ -18,8 +18,8 @@ internal class RecentSearchMigrator
     var recentSearches = sourceRecentSearches.Searches.Select(
       sourceSearch =>
       {
-        var viewTimeline = migrationInfo.IdMatch.SourceViewTimelineIdToView.GetValueOrDefault(sourceSearch.ViewTimelineId);
-        return viewTimeline != null ? new RecentSearch(sourceSearch.Time, viewTimeline.GetId()) : null;
+        var viewTimeline = migrationInfo.SourceTimelineIdToTargetTimelineMap.GetValueOrDefault(sourceSearch.ViewTimelineId);
+        return viewTimeline != null ? new RecentSearch(sourceSearch.Time, viewTimeline.TimelineKey) : null;
       })
       .Where(x => x != null);
 

@@ -65,6 +65,22 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Timesheets {
             get { return _nameTranslationKey; }
             set { _nameTranslationKey = value; }
         }
+
+        public int IsEntireSeries { get; set; }
+
+        public SourceReportViewSave Report { get; set; }
+
+        public SourceSelectedColumnsViewSave Columns { get; set; }
+
+        public SourceDisplayViewSave Display { get; set; }
+
+        public bool ShowTimelineTimePercentageWithConversion { get; set; }
+
+        public bool ShowWorkTime { get; set; }
+
+        public bool GroupByRows { get; set; }
+
+        public string Title { get; set; }
     }
 
     public class SourceColumnsViewSave
@@ -115,6 +131,8 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Timesheets {
             get { return _to; }
             set { _to = value; }
         }
+
+        public SourceDateRangeType DateRange => DateRangeType;
     }
 
     public class SourceRoundViewSave
@@ -158,5 +176,31 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Timesheets {
             get { return _selectedTimelines; }
             set { _selectedTimelines = value; }
         }
+    }
+
+    public class SourceReportViewSave
+    {
+        public int Interval { get; set; }
+
+        public int ResultRows { get; set; }
+
+        public string[] ExcludedLabels { get; set; }
+    }
+
+    public class SourceSelectedColumnsViewSave
+    {
+        // Column keys: "<timeline id>-<view name>" or "<view timeline id>".
+        public string[] SelectedColumns { get; set; }
+    }
+
+    public class SourceDisplayViewSave
+    {
+        public int RowsSorting { get; set; }
+
+        public bool ShowActivityTime { get; set; }
+
+        public int ShowTimelineTime { get; set; }
+
+        public bool ShowTimelineTimePercentage { get; set; }
     }
 }

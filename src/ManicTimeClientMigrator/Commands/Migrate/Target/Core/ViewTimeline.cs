@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using Newtonsoft.Json;
 
 namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
 {
@@ -17,5 +19,40 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
         public string Timestamp { get; set; }
         public DateTime UpdatedUtcTime { get; set; }
         public Dictionary<string, object> Properties { get; set; }
+
+        [JsonIgnore]
+        public int Id { get => TimelineId; set => TimelineId = value; }
+
+        [JsonIgnore]
+        public string Key { get => TimelineKey; set => TimelineKey = value; }
+
+        [JsonIgnore]
+        public DateTime UpdatedOn { get => UpdatedUtcTime; set => UpdatedUtcTime = value; }
+
+        [JsonIgnore]
+        public DateTime CreatedOn
+        {
+            get => string.IsNullOrEmpty(Timestamp) ? default(DateTime) : DateTime.Parse(Timestamp, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+            set => Timestamp = value.ToString("o", CultureInfo.InvariantCulture);
+        }
+
+        // the column name of this timeline in timesheets
+        [JsonIgnore]
+        public string Name => TimelineKey;
+
+        [JsonIgnore]
+        public string Type => GetProperty("type");
+
+        [JsonIgnore]
+        public string FieldName => GetProperty("fieldName");
+
+        [JsonIgnore]
+        public string HierarchyKeyName => GetProperty("hierarchyKeyName");
+
+        private string GetProperty(string name)
+        {
+            object value = null;
+            return Properties != null && Properties.TryGetValue(name, out value) ? value?.ToString() : null;
+        }
     }
 }

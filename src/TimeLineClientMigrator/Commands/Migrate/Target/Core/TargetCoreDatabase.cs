@@ -57,14 +57,14 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
                 {
                     Id = sourceTimeline.Id,
                     Key = key,
-                    Name = name,
-                    Version = version,
-                    Active = sourceTimeline.Active,
-                    Color = string.IsNullOrEmpty(sourceTimeline.Color) ? null : sourceTimeline.Color,
-                    IconName = sourceTimeline.IconName,
-                    LastSequence = sourceTimeline.LastSequence,
-                    GroupingSettings = groupingSettings,
-                    GroupForSearch = sourceTimeline.GroupForSearch
+                    SchemaName = name,
+                    SourceAddress = version,
+                    DisplayName = sourceTimeline.DisplayName,
+                    BaseSchemaName = string.IsNullOrEmpty(sourceTimeline.GenericTypeName) ? null : sourceTimeline.GenericTypeName,
+                    DisplayOrder = sourceTimeline.DisplayOrder,
+                    SourceType = sourceTimeline.SourceTypeName,
+                    Properties = groupingSettings,
+                    UpdateInterval = sourceTimeline.UpdateInterval
                 };
                 return this.documentDatabase.CreateAsync(transaction, timeline, cancellationToken);
             }

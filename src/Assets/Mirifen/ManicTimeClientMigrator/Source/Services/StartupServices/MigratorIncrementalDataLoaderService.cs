@@ -1,6 +1,6 @@
-using Finkit.ManicTime.Shared.Helpers;
-using Finkit.ManicTime.Shared.Logging;
-using Finkit.ManicTime.Shared.StartupServices;
+using Oblatix.ManicTime.Shared.Helpers;
+using Oblatix.ManicTime.Shared.Logging;
+using Oblatix.ManicTime.Shared.StartupServices;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Source;
 using Shared.Storage;
 using Shared.Storage.Databases;
@@ -30,14 +30,14 @@ internal partial class MigrationStartupService : IStartupService
 			if (index == 0)
 				return null;
 
-			context.ProgressCallback = progressReport.BeginStep(index, 100 * index / total);
+			context.ProgressCallback = progressReport.BeginStep(index, SourceSizeThresholdPercent * index / total);
 
 			SqlChangeLog sqlLog = await targetCoreDatabase.GetChangeLogAsync(context.Transaction, context.Timeline.Id, context.Token).ConfigureAwait(false);
 
 			context.SqlLog = sqlLog;
 			context.LastChangeLogId = 0;
 			context.ProcessedCount = 0;
-			context.PendingChanges = new List<Change>();
+			context.PendingChanges = new System.Collections.Concurrent.ConcurrentQueue<Change>();
 			context.EntityKeys = new List<EntityKeyItem>();
 			Dictionary<int, int> activityMap = new Dictionary<int, int>();
 			Dictionary<int, int> groupMap = new Dictionary<int, int>();
@@ -47,7 +47,7 @@ internal partial class MigrationStartupService : IStartupService
 			Dictionary<string, int> tagMap = new Dictionary<string, int>();
 			Action<Change> changeCallback = context.WriteChange;
 
-			Change[] groupChanges = CreateGroupChanges(sourceTimeline.TypeName, context.Timeline.TimelineKey, activityMap, groupMap, nameMap, keyMap, context.Token);
+			Change[] groupChanges = ReadChangeLogs(sourceTimeline.TypeName, context.Timeline.Schema, activityMap, groupMap, nameMap, keyMap, context.Token);
 
 			Change firstGroupChange = groupChanges.FirstOrDefault();
 			RandomSequence firstSequence = firstGroupChange == null ? null : firstGroupChange.Sequence;
@@ -56,7 +56,7 @@ internal partial class MigrationStartupService : IStartupService
 			int remaining = groupChanges.Any() ? groupChanges.Max(DelegateCache.Instance.ChangeSortKey) : 0;
 			EnumerableHelper.Each(groupChanges, changeCallback);
 
-			Change[] tagChanges = CreateTagChanges(sourceTimeline.TypeName, sourceTimeline.Id, activityMap, lastSequence, remaining, context.Token);
+			Change[] tagChanges = ReadChangeLogsByFolder(sourceTimeline.TypeName, sourceTimeline.Id, activityMap, lastSequence, remaining, context.Token);
 
 			if (firstSequence == null)
 			{
@@ -73,14 +73,14 @@ internal partial class MigrationStartupService : IStartupService
 			Task flushTask = null;
 			try
 			{
-				foreach (SourceActivity[] batch in EnumerableHelper.Batch(sourceReader.ReadActivities(sourceTimeline.Id, context.Token), 1000))
+				foreach (SourceActivity[] batch in EnumerableHelper.Batch(sourceReader.GetActivities(sourceTimeline.Id, context.Token), 1000))
 				{
 					readScope.Dispose();
 					readScope = null;
 
 					using (PerformanceScope.Start(ResourceStrings.GetString(34561), null))
 					{
-						Change[] activityChanges = CreateActivityChanges(sourceTimeline.TypeName, context.Timeline.TimelineKey, batch, activityMap, groupMap, timelineMap, nameMap, keyMap, tagMap, idMap, lastSequence, remaining, context.Token);
+						Change[] activityChanges = BuildChangeLogs(sourceTimeline.TypeName, context.Timeline.Schema, batch, activityMap, groupMap, timelineMap, nameMap, keyMap, tagMap, idMap, lastSequence, remaining, context.Token);
 						firstSequence = firstSequence ?? activityChanges.First().Sequence;
 						lastSequence = activityChanges.Last().Sequence;
 						remaining = activityChanges.Max(DelegateCache.Instance.ChangeSortKeyC);
@@ -115,7 +115,7 @@ internal partial class MigrationStartupService : IStartupService
 				context.LastChangeLogId = saveResult.Item1;
 			}
 
-			context.ProgressCallback.Report(index);
+			context.ProgressCallback.Invoke(index);
 
 			if (firstSequence != null)
 			{
@@ -126,7 +126,7 @@ internal partial class MigrationStartupService : IStartupService
 
 			if (context.LastChangeLogId > 0)
 			{
-				await targetCoreDatabase.ExecuteAsync(context.Transaction, ResourceStrings.GetString(34598) + context.SqlLog.ChangeLog.TableName + ResourceStrings.GetString(34608), context.LastChangeLogId, context.Token).ConfigureAwait(false);
+				await targetCoreDatabase.SetSequenceAsync(context.Transaction, ResourceStrings.GetString(34598) + context.SqlLog.ChangeLog.TableName + ResourceStrings.GetString(34608), context.LastChangeLogId, context.Token).ConfigureAwait(false);
 			}
 
 			return Tuple.Create(context.SqlLog.ChangeLog, context.EntityKeys.ToArray());

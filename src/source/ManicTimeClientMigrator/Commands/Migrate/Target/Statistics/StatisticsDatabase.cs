@@ -1,11 +1,9 @@
-using ManicTime.Client.Win.Migrator.Utils;
 using System;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Shared.Storage.DocumentDb;
-using Shared.Storage.Extension;
 using Shared.Storage.Sqlite;
 
 namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Statistics

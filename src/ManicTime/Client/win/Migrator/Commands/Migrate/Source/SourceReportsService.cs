@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Oblatix.ManicTime.Shared.AppSettings;
+using Oblatix.ManicTime.Shared.Logging;
 using Oblatix.ManicTime.Shared.StartupServices;
 using ManicTime.Client.Win.Migrator.Commands.Migrate;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Source;
@@ -20,12 +21,17 @@ internal partial class MigrationStartupService : IStartupService
         MigrationInfo migrationInfo = new MigrationInfo();
 
         await InitializeAsync(cancellationToken).ConfigureAwait(false);
-        await MigrateReportsAsync(migrationInfo, cancellationToken).ConfigureAwait(false);
+        await MigrateSettingsAsync(migrationInfo, cancellationToken).ConfigureAwait(false);
         await LoadTimelinesAsync(migrationInfo, cancellationToken).ConfigureAwait(false);
-        await MigrateDateRangesAsync(migrationInfo, cancellationToken).ConfigureAwait(false);
-        await MigrateRecentSearchesAsync(migrationInfo, cancellationToken).ConfigureAwait(false);
+        await MigrateTagSourcesAsync(migrationInfo, cancellationToken).ConfigureAwait(false);
+        await MigrateTimesheetsAsync(migrationInfo, cancellationToken).ConfigureAwait(false);
+        await MigrateUserSearchesAsync(migrationInfo, cancellationToken).ConfigureAwait(false);
+        await MigrateStatisticsAsync(cancellationToken).ConfigureAwait(false);
+        await MigrateActiveTagsAsync(cancellationToken).ConfigureAwait(false);
+        await MigrateQuickBooksSettingsAsync(cancellationToken).ConfigureAwait(false);
 
-        MigrationProgress.SetCompleted(true);
+        progressReport.ReportCompleted();
+        MigrationResult.IsSuccessful = true;
 
         return StartupServiceStartResult.Success;
     }
@@ -39,7 +45,7 @@ internal partial class MigrationStartupService : IStartupService
     {
         using (Log.BeginScope(ResourceStrings.GetString(33984), null))
         {
-            SourceDatabaseSettings databaseSettings = sourceReader.ReadDatabaseSettings(cancellationToken);
+            SourceDatabaseSettings databaseSettings = sourceReader.GetDatabaseSettings(cancellationToken);
             if (databaseSettings == null)
             {
                 Log.Debug("Source database connection string not specified.");

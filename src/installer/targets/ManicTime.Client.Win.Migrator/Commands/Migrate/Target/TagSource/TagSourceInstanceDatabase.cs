@@ -28,7 +28,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.TagSource
                         document.IsApprovedTagSource,
                         document.Settings,
                         metadata.LastWriteUtcTime,
-                        metadata.Timestamp)));
+                        metadata.Timestamp) { ExternalId = document.ExternalId, IsDeleted = document.IsDeleted }));
         }
 
         public async Task<TagSourceInstanceDocument> SaveAsync(TagSourceInstanceDocument tagSourceInstance, CancellationToken cancellationToken)

@@ -1,5 +1,6 @@
 using System;
 using System.Dynamic;
+using Newtonsoft.Json;
 
 namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.TagSource
 {
@@ -64,5 +65,23 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.TagSource
 
         public DateTime UpdatedUtcTime => updatedUtcTime;
         public string Timestamp => timestamp;
+
+        public string ExternalId { get; set; }
+
+        public bool IsDeleted { get; set; }
+
+        [JsonIgnore]
+        public string ClientId
+        {
+            get => ServiceProviderId;
+            set => ServiceProviderId = value;
+        }
+
+        [JsonIgnore]
+        public ExpandoObject Data
+        {
+            get => Settings;
+            set => Settings = value;
+        }
     }
 }

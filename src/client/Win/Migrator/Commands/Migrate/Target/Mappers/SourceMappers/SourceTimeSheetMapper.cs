@@ -14,7 +14,7 @@ internal static class MigrationHelpers
 	public static Timesheet[] ExportTimesheets(SourceDatabaseReader source, MigrationInfo migrationInfo, System.Threading.CancellationToken cancellationToken)
 	{
 		return source
-			.GetSheet(cancellationToken)
+			.ReadTimeSheets(cancellationToken)
 			.Select(x => map(x, migrationInfo))
 			.ToArray();
 	}

@@ -12,7 +12,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.TagSource.FreshB
         public static SourceTagSourceInstanceDocument MigrateDocument(SourceTagSourceInstanceDocument document, SourceDatabaseReader sourceDatabaseReader, CancellationToken cancellationToken)
         {
             SourceFreshBooksTagSourceSettings settings = (SourceFreshBooksTagSourceSettings)JsonConvert.DeserializeObject(document.Settings, typeof(SourceFreshBooksTagSourceSettings));
-            var projectDtos = sourceDatabaseReader.EnumerateFreshBooksDailyTimeEntryPerProjectDocuments(cancellationToken);
+            var projectDtos = sourceDatabaseReader.GetFreshBooksDailyTimeEntriesPerProject(cancellationToken);
 
             FreshBooksTagSourceSettings targetSettings = new FreshBooksTagSourceSettings
             {

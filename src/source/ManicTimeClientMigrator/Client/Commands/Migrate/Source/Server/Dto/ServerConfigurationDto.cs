@@ -5,5 +5,8 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source.Server
         None = 0,
         Warn = 1,
         Strict = 2,
+        Default = None,
+        AllowWrite = Warn,
+        ReadOnly = Strict,
     }
 }
