@@ -89,7 +89,7 @@ namespace ManicTime.Client.Win.Migrator.Tests
 
             Assert.Equal("http://localhost:8080/", (string)server["Url"]);
             Assert.Equal("https://manictime.example.com/", (string)other["Url"]);
-            Assert.NotEqual("local-secret", (string)server["Password"]);
+            Assert.Equal("local-secret", new ProtectedStringCodec().Unprotect((string)server["Password"]));
             Assert.DoesNotContain("company-secret", this.sample.Query("SELECT Value FROM Settings").Select(row => (string)row[0]));
             Assert.Equal(new[] { "w", "m" }, this.Setting("TagShortcuts").Select(shortcut => (string)shortcut["Key"]));
             Assert.Equal(new[] { "Internal", "Meetings" }, this.Setting("PinnedTags")[1]["Tags"].Select(tag => (string)tag));

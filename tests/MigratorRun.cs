@@ -19,16 +19,21 @@ namespace ManicTime.Client.Win.Migrator.Tests
             this.WorkDirectory = Path.Combine(this.Root, "work");
             Directory.CreateDirectory(this.DataDirectory);
             if (withSampleDatabase)
-            {
-                using var connection = new SqliteConnection($"Data Source={this.SourcePath};Pooling=False");
-                connection.Open();
-                using var command = connection.CreateCommand();
-                command.CommandText = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-database.sql"));
-                command.ExecuteNonQuery();
-            }
+                this.ChangeSource(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "sample-database.sql")));
         }
 
         public string Root { get; }
+
+        // Changes the source database before a run.
+        public MigratorRun ChangeSource(string sql)
+        {
+            using var connection = new SqliteConnection($"Data Source={this.SourcePath};Pooling=False");
+            connection.Open();
+            using var command = connection.CreateCommand();
+            command.CommandText = sql;
+            command.ExecuteNonQuery();
+            return this;
+        }
 
         public string DataDirectory { get; }
 

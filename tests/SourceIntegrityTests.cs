@@ -1,0 +1,34 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace ManicTime.Client.Win.Migrator.Tests
+{
+    // How the timeline migration meets a source database whose rows don't hold together.
+    [Collection(ConsoleCollection.Name)]
+    public class SourceIntegrityTests
+    {
+        [Fact]
+        public void ActivityOfAMissingGroupIsLeftOutAndTheRunGoesOn()
+        {
+            using var run = new MigratorRun().ChangeSource("DELETE FROM [Group] WHERE [Id] = 7").StartOnSample();
+
+            Assert.Equal(0, run.ExitCode);
+            Assert.Contains("Missing group snapshot ids: 7.", run.Output);
+            string contents = string.Concat(run.Query("SELECT name FROM sqlite_master WHERE name LIKE '%_Content'")
+                .SelectMany(table => run.Query($"SELECT CAST(Content AS TEXT) FROM [{table[0]}]")).Select(row => (string)row[0]));
+            Assert.Contains("Migrator - Visual Studio", contents);
+            Assert.DoesNotContain("Inbox - Outlook", contents);
+        }
+
+        [Fact]
+        public void DocumentTimelineWithoutItsFoldersFailsTheRun()
+        {
+            using var run = new MigratorRun().ChangeSource("DELETE FROM [Folder] WHERE [Id] = 2").StartOnSample();
+
+            Assert.Equal(1, run.ExitCode);
+            Assert.Contains("the document folders are missing from the source database", run.Output);
+            Assert.False(File.Exists(run.TargetPath));
+        }
+    }
+}
