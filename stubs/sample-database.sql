@@ -56,7 +56,7 @@ INSERT INTO [AppSettings] ([Name], [StringValue]) VALUES
   ('QuickBooks.Export.Settings', '{"UsernameIsValid":true,"Username":"qb-user","PasswordIsValid":true,"Password":"qb-pass","RealmIdIsValid":true,"RealmId":"4620816365","ActivityProjectSourceId":"3","ClientProjectSourceId":"1","UseCustomerQuantityValue":false,"CustomerQuantityValue":null,"UseCustomerRateValue":true,"CustomerRateValue":"75","UseTaskSource":false}');
 
 INSERT INTO [Sequences] ([SeqName], [SeqValue]) VALUES
-  ('TagSourceInstance', 3);
+  ('TagSourceInstance', 4);
 
 INSERT INTO [TimeLine] ([Id], [TypeName], [DisplayName], [DisplayOrder], [GenericTypeName], [SourceTypeName], [SourceAddress], [UpdateInterval], [TextData]) VALUES
   (1, 'ManicTime/ComputerUsage', 'Computer usage', 1, 'ManicTime/ComputerUsage', 'ManicTime/Local', NULL, 0, NULL),
@@ -111,11 +111,13 @@ INSERT INTO [TagShortcut] ([Id], [Prefix], [Settings], [Description], [Name]) VA
 INSERT INTO [TagSourceInstance] ([Id], [Data], [Name], [Path], [UpdatedAt], [DeletedAt]) VALUES
   (1, '{"ClientId":"ValueTag","ExternalId":"freshbooks-1","IsDeleted":false,"Name":"FreshBooks","Settings":"{\"FreshBooksOAuthCredentials\":{\"AccessToken\":\"fb-access\",\"RefreshToken\":\"fb-refresh\",\"ExpiresAt\":\"2024-02-01T00:00:00\"},\"ProjectModelItems\":[{\"Id\":\"12\",\"Title\":\"Website\"},{\"Id\":\"15\",\"Title\":\"Migration\"}],\"LastWorkUpdateFrom\":\"2024-01-15T00:00:00\",\"LastWorkUpdateTo\":\"2024-01-16T00:00:00\",\"EnableRounding\":true,\"NeverRoundToZero\":false,\"RoundingPrecisionInMinutes\":15,\"RoundingOption\":0,\"GroupByOption\":1}"}', 'FreshBooks', NULL, '2024-01-16T08:00:00', NULL),
   (2, '{"ClientId":"LongestRunningTimeTag","ExternalId":"server-tags-1","IsDeleted":false,"Name":"Server tags","Settings":"{\"ServerId\":1}"}', 'Server tags', NULL, '2024-01-15T17:05:00', NULL),
-  (3, '{"ClientId":"ManualTags","ExternalId":"manual-1","IsDeleted":false,"Name":"My tags","Settings":"{\"Tags\":[\"Project A\",\"Internal\",\"Meetings\"]}"}', 'My tags', NULL, '2024-01-10T09:00:00', NULL);
+  (3, '{"ClientId":"ManualTags","ExternalId":"manual-1","IsDeleted":false,"Name":"My tags","Settings":"{\"Tags\":[\"Project A\",\"Internal\",\"Meetings\"]}"}', 'My tags', NULL, '2024-01-10T09:00:00', NULL),
+  (4, '{"ClientId":"LongestRunningTimeTag","ExternalId":"server-tags-2","IsDeleted":false,"Name":"Company server tags","Settings":"{\"ServerId\":2}"}', 'Company server tags', NULL, '2024-01-12T09:00:00', NULL);
 
 INSERT INTO [TagSourceInstanceCache] ([Id], [Data], [Name], [Key], [CreatedAt]) VALUES
   (1, '{"Version":"2024-01-16T08:00:00","CachedValue":[{"Time":["Website","Design"],"Value":"FreshBooks project 12"},{"Time":["Migration"],"Value":null}]}', 'FreshBooks', 'freshbooks-1', '2024-01-16T08:00:00'),
-  (3, '{"Version":"3","CachedValue":[{"Time":["Project A"],"Value":null},{"Time":["Internal","Meetings"],"Value":"weekly"}]}', 'My tags', 'manual-1', '2024-01-10T09:00:00');
+  (3, '{"Version":"3","CachedValue":[{"Time":["Project A"],"Value":null},{"Time":["Internal","Meetings"],"Value":"weekly"}]}', 'My tags', 'manual-1', '2024-01-10T09:00:00'),
+  (4, '{"Version":"4","CachedValue":[{"Time":["Company","Support"],"Value":null}]}', 'Company server tags', 'server-tags-2', '2024-01-12T09:00:00');
 
 INSERT INTO [FreshBooksDailyTimeEntryPerProject] ([Date], [ProjectId], [Data], [AccountId]) VALUES
   ('2024-01-15', '12', '{"PluginOwnedTimeEntryIds":["te-101","te-102"]}', 'acc-1'),

@@ -93,7 +93,7 @@ namespace ManicTime.Client.Win.Migrator.Tests
             Assert.DoesNotContain("company-secret", this.sample.Query("SELECT Value FROM Settings").Select(row => (string)row[0]));
             Assert.Equal(new[] { "w", "m" }, this.Setting("TagShortcuts").Select(shortcut => (string)shortcut["Key"]));
             Assert.Equal(new[] { "Internal", "Meetings" }, this.Setting("PinnedTags")[1]["Tags"].Select(tag => (string)tag));
-            Assert.Equal(3, (int)this.Setting("TagSourceInstanceSequence"));
+            Assert.Equal(4, (int)this.Setting("TagSourceInstanceSequence"));
         }
 
         [Fact]
@@ -102,6 +102,7 @@ namespace ManicTime.Client.Win.Migrator.Tests
             JObject[] sources = this.Documents("TagSourceInstanceDocument");
             JObject[] lists = this.Documents("TagCombinationListDto");
 
+            // the server-tags source of the primary server (1) is kept, that of server 2 is left out
             Assert.Equal(new[] { "FreshBooks", "Server tags", "My tags" }, sources.Select(source => (string)source["Name"]));
             Assert.Equal(new[] { "te-101", "te-102" }, sources[0]["Settings"]["Documents"][0]["PluginOwnedTimeEntryIds"].Select(id => (string)id));
             Assert.Equal(new[] { 1, 3 }, lists.Select(list => (int)list["TagCombinationListId"]));

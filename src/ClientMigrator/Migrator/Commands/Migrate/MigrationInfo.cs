@@ -27,8 +27,6 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate
             PrimarySourceServerId = primarySourceServerId;
         }
 
-        public int? TagCategoryId { get; set; }
-
         public Dictionary<int, ViewTimeline> ViewTimelines => sourceTimelineIdToTargetTimelineMap;
 
         public IEnumerable<ViewTimeline> TargetViewTimelines => sourceTimelineIdToTargetTimelineMap.Values;

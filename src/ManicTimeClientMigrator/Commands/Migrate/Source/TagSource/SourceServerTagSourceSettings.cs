@@ -7,7 +7,5 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source.TagSource {
             get { return _serverId; }
             set { _serverId = value; }
         }
-
-        public int? TagCategoryId { get; set; }
     }
 }

@@ -9,7 +9,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.TagSource.Server
         {
             SourceServerTagSourceSettings settings = (SourceServerTagSourceSettings)JsonConvert.DeserializeObject(document.Settings, typeof(SourceServerTagSourceSettings));
 
-            if (migrationInfo.TagCategoryId != settings.TagCategoryId)
+            if (migrationInfo.PrimarySourceServerId != settings.ServerId)
                 return null;
 
             ServerTagSourceSettings targetSettings = new ServerTagSourceSettings(string.Empty);
