@@ -129,7 +129,8 @@ INSERT INTO [StatisticsGroup] ([Id], [Key], [DisplayName], [ParentKey]) VALUES
 
 INSERT INTO [Statistics] ([Id], [StatisticsGroupId], [Key], [TimeLineId], [StartTime], [EndTime], [QueryStarted], [QueryEnded], [ComplexQuery], [Description]) VALUES
   (1, 1, 'top-applications', 3, 1705309200, 1705338000, '2024-01-15T17:00:00', '2024-01-15T17:00:01', NULL, 'Top applications'),
-  (2, 2, 'top-documents', 2, 1705309200, 1705338000, '2024-01-15T17:00:00', '2024-01-15T17:00:02', 'text:report', 'Documents worked on');
+  (2, 2, 'top-documents', 2, 1705309200, 1705338000, '2024-01-15T17:00:00', '2024-01-15T17:00:02', 'text:report', 'Documents worked on'),
+  (3, 1, 'work-groups', 1, 1705309200, 1705338000, '2024-01-15T17:00:00', '2024-01-15T17:00:03', NULL, 'Work groups');
 
 INSERT INTO [StatisticsTop] ([TimeLineID], [Key], [SamplingStart], [SamplingEnd], [CoverageIndex], [MaxCount], [LastUpdated], [QueryType], [MaximumQueryResults]) VALUES
   (3, 'top-applications', '2024-01-15T00:00:00', '2024-01-16T00:00:00', 1, 3, '2024-01-15T17:00:01', 0, 10),

@@ -51,6 +51,7 @@ namespace ManicTime.Client.Win.Migrator.Tests
             JToken visualStudio = changes.Single(change => (string)change["Values"]["DisplayName"] == "Migrator - Visual Studio")["Values"];
             Assert.Equal((int)devenv["EntityId"], (int)visualStudio["GroupId"]);
             Assert.Equal("2024-01-15T10:00:00+00:00", visualStudio["StartTime"].ToString(Newtonsoft.Json.Formatting.None).Trim('"'));
+            Assert.Equal("2024-01-15T12:00:00+00:00", visualStudio["EndTime"].ToString(Newtonsoft.Json.Formatting.None).Trim('"'));
             JToken groupList = changes.Single(change => (int)change["EntityId"] == (int)visualStudio["GroupListId"]);
             Assert.Equal(new[] { 2, 4 }, groupList["Values"]["GroupIds"].Select(id => (int)id));
             Assert.Equal(changes.Select(change => (long)change["Sequence"]).OrderBy(sequence => sequence), changes.Select(change => (long)change["Sequence"]));
@@ -90,7 +91,9 @@ namespace ManicTime.Client.Win.Migrator.Tests
             Assert.Equal("http://localhost:8080/", (string)server["Url"]);
             Assert.Equal("https://manictime.example.com/", (string)other["Url"]);
             Assert.Equal("local-secret", new ProtectedStringCodec().Unprotect((string)server["Password"]));
-            Assert.DoesNotContain("company-secret", this.sample.Query("SELECT Value FROM Settings").Select(row => (string)row[0]));
+            Assert.DoesNotContain(this.sample.Query("SELECT Value FROM Settings"), row => ((string)row[0]).Contains("local-secret") || ((string)row[0]).Contains("company-secret"));
+            Assert.Equal(new[] { "t3" }, server["Timelines"].Select(timeline => (string)timeline["Home"]));
+            Assert.Equal(new[] { "t1" }, other["Timelines"].Select(timeline => (string)timeline["Home"]));
             Assert.Equal(new[] { "w", "m" }, this.Setting("TagShortcuts").Select(shortcut => (string)shortcut["Key"]));
             Assert.Equal(new[] { "Internal", "Meetings" }, this.Setting("PinnedTags")[1]["Tags"].Select(tag => (string)tag));
             Assert.Equal(4, (int)this.Setting("TagSourceInstanceSequence"));
@@ -125,7 +128,9 @@ namespace ManicTime.Client.Win.Migrator.Tests
             JObject[] groups = this.Documents("StatisticsGroup");
 
             Assert.Equal(new[] { "Work", "Documents" }, groups.Select(group => (string)group["Name"]));
-            Assert.Equal("Top applications", (string)groups[0]["Statistics"].Single()["Name"]);
+            Assert.Equal("Top applications", (string)groups[0]["Statistics"][0]["Name"]);
+            JToken withoutTop = groups[0]["Statistics"][1];
+            Assert.Equal("Group:work-groups:Work groups", (string)withoutTop["StatisticsType"] + ":" + (string)withoutTop["Key"] + ":" + (string)withoutTop["Name"]);
             Assert.Equal("ManicTime/Documents", (string)groups[1]["Statistics"].Single()["SchemaName"]);
             Assert.Equal(5, (int)groups[1]["Statistics"].Single()["TopCount"]);
         }
@@ -155,6 +160,7 @@ namespace ManicTime.Client.Win.Migrator.Tests
             Assert.Equal("4620816365", (string)settings["RealmId"]);
             Assert.Equal("3", (string)settings["SelectedActivityProjectSourceId"]);
             Assert.Equal("75", (string)settings["CustomerRateValue"]);
+            Assert.Equal("qb-user:qb-pass", (string)settings["Username"] + ":" + (string)settings["Password"]);
         }
     }
 }

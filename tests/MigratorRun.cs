@@ -39,7 +39,9 @@ namespace ManicTime.Client.Win.Migrator.Tests
 
         public string WorkDirectory { get; }
 
-        public string SourcePath => Path.Combine(this.DataDirectory, "ManicTime.sdf");
+        public string SourceFileName { get; private set; } = "ManicTime.sdf";
+
+        public string SourcePath => Path.Combine(this.DataDirectory, this.SourceFileName);
 
         public string TargetPath => Path.Combine(this.DataDirectory, "ManicTimeCore.db");
 
@@ -70,9 +72,16 @@ namespace ManicTime.Client.Win.Migrator.Tests
 
         public MigratorRun Start(params string[] args) => this.Start(CancellationToken.None, args);
 
-        public MigratorRun StartOnSample(bool keepSource = true) => keepSource
-            ? this.Start("--data-directory", this.DataDirectory, "--database-directory", this.WorkDirectory, "--source-file-name", "ManicTime.sdf")
-            : this.Start("--data-directory", this.DataDirectory, "--database-directory", this.WorkDirectory);
+        // A named source is the sample under another file name than the default.
+        public MigratorRun StartOnSample(bool keepSource = true)
+        {
+            if (!keepSource)
+                return this.Start("--data-directory", this.DataDirectory, "--database-directory", this.WorkDirectory);
+            string defaultPath = this.SourcePath;
+            this.SourceFileName = "Old ManicTime.sdf";
+            File.Move(defaultPath, this.SourcePath);
+            return this.Start("--data-directory", this.DataDirectory, "--database-directory", this.WorkDirectory, "--source-file-name", this.SourceFileName);
+        }
 
         // Rows of a query on the migrated database, each row as its column values.
         public List<object[]> Query(string sql)

@@ -21,13 +21,15 @@ namespace ManicTime.Client.Win.Migrator.Tests
             Assert.DoesNotContain("Inbox - Outlook", contents);
         }
 
-        [Fact]
-        public void DocumentTimelineWithoutItsFoldersFailsTheRun()
+        [Theory]
+        [InlineData("DELETE FROM [Folder] WHERE [Id] = 2", "the document folders are missing from the source database: ManicTime/File.")]
+        [InlineData("DELETE FROM [Group] WHERE [Id] = 2", "the computer usage groups are missing from the source database: ManicTime/Away.")]
+        public void DocumentOrComputerUsageTimelineWithoutItsFoldersOrGroupsFailsTheRun(string change, string error)
         {
-            using var run = new MigratorRun().ChangeSource("DELETE FROM [Folder] WHERE [Id] = 2").StartOnSample();
+            using var run = new MigratorRun().ChangeSource(change).StartOnSample();
 
             Assert.Equal(1, run.ExitCode);
-            Assert.Contains("the document folders are missing from the source database", run.Output);
+            Assert.Contains(error, run.Output);
             Assert.False(File.Exists(run.TargetPath));
         }
     }

@@ -14,6 +14,7 @@ namespace ManicTime.Client.Win.Migrator.Tests
 
             Assert.Equal(1, run.ExitCode);
             Assert.Contains("The data directory is missing.", run.Output);
+            Assert.Contains("The database directory is missing.", run.Output);
             Assert.Contains(CommandLineParserResult.Usage, run.Output);
         }
 
@@ -37,6 +38,7 @@ namespace ManicTime.Client.Win.Migrator.Tests
 
             Assert.Equal(1, run.ExitCode);
             Assert.Contains("Target ManicTime database does not exist on " + run.SourcePath + ".", run.Output);
+            Assert.Contains("ERROR Startup service MigrateConfigurationStartupService returned Error.", Assert.Single(run.Output.Split('\n'), line => line.Contains("ERROR")));
             Assert.False(File.Exists(run.TargetPath));
         }
     }
