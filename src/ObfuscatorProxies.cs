@@ -1,8 +1,6 @@
 // Proxies the obfuscator put in place of real calls; each member hands on to the call it stands for.
 using System;
 
-// start path
-
 // source reader
 internal static partial class SingletonHolder177
 {
@@ -151,6 +149,3 @@ internal static partial class SingletonHolder593 { public static string faj(stri
 internal static partial class SingletonHolder594 { public static string fal(string key) => Uri.EscapeDataString(key); }
 internal static partial class SingletonHolder596 { public static int fap(string id) => int.Parse(id, System.Globalization.CultureInfo.InvariantCulture); }
 internal static partial class StateCodes { public static int das(int code) => code; }
-
-// target jobs
-

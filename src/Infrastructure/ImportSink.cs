@@ -2,8 +2,4 @@
 internal interface ImportSink
 {
     string Protect(string text);
-
-    string Unprotect(string protectedText);
-
-    string TryUnprotect(string protectedText);
 }

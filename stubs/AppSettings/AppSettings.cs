@@ -4,6 +4,7 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using Oblatix.ManicTime.Shared.Database;
 
 namespace Oblatix.ManicTime.Shared.AppSettings
 {
@@ -83,16 +84,7 @@ namespace Oblatix.ManicTime.Shared.AppSettings
 
             public object GetCurrentEnvironmentValueOrDefaultFromAppConfig(string key) => settings.TryGetValue(key, out object value) ? value : null;
 
-            public T Get<T>(string key)
-            {
-                object value = GetCurrentEnvironmentValueOrDefaultFromAppConfig(key);
-                if (value == null)
-                    return default(T);
-                if (value is T typed)
-                    return typed;
-                Type target = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-                return (T)Convert.ChangeType(value, target, System.Globalization.CultureInfo.InvariantCulture);
-            }
+            public T Get<T>(string key) => DatabaseExtensions.ChangeType<T>(GetCurrentEnvironmentValueOrDefaultFromAppConfig(key));
         }
 
         private sealed class SettingsUpdater : IGlobalAppSettingsUpdater

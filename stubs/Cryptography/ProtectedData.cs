@@ -7,8 +7,7 @@ namespace System.Security.Cryptography
 {
     public enum DataProtectionScope
     {
-        CurrentUser,
-        LocalMachine
+        CurrentUser
     }
 
     public static class ProtectedData
@@ -44,8 +43,7 @@ namespace System.Security.Cryptography
 
         private static byte[] DeriveKey(byte[] entropy, DataProtectionScope scope)
         {
-            string owner = scope == DataProtectionScope.CurrentUser ? Environment.UserName : Environment.MachineName;
-            return HKDF.DeriveKey(HashAlgorithmName.SHA256, Encoding.UTF8.GetBytes(owner), 32, entropy ?? Array.Empty<byte>(),
+            return HKDF.DeriveKey(HashAlgorithmName.SHA256, Encoding.UTF8.GetBytes(Environment.UserName), 32, entropy ?? Array.Empty<byte>(),
                 Encoding.UTF8.GetBytes("ProtectedData." + scope));
         }
     }

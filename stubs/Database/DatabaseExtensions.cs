@@ -1,6 +1,6 @@
 // Stands in for the maker's database helpers (Oblatix.ManicTime.Shared.Database): run SQL over any DbConnection
 // (here the SQLite-backed SqlCeConnection). Parameter names get '@' when it is missing; NULL comes back as DBNull.Value
-// in rows and as default(T) from ExecuteScalar.
+// in rows and as default(T) from ExecuteScalar (ChangeType, which settings and change values convert with too).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -15,14 +15,18 @@ namespace Oblatix.ManicTime.Shared.Database
         {
             using (DbCommand command = CreateCommand(connection, sql, parameters))
             {
-                object value = command.ExecuteScalar();
-                if (value == null || value is DBNull)
-                    return default(T);
-                if (value is T typed)
-                    return typed;
-                Type target = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-                return (T)Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
+                return ChangeType<T>(command.ExecuteScalar());
             }
+        }
+
+        internal static T ChangeType<T>(object value)
+        {
+            if (value == null || value is DBNull)
+                return default(T);
+            if (value is T typed)
+                return typed;
+            Type target = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+            return (T)Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
         }
 
         public static IDataReader ExecuteReader(this DbConnection connection, string sql, params KeyValuePair<string, object>[] parameters)

@@ -1,8 +1,7 @@
 // Stands in for the maker's device information (Oblatix.ManicTime.Shared.DeviceInformation): reads this machine's
-// name, the user, the operating system and a device id (/etc/machine-id where there is one).
+// user and a device id (/etc/machine-id where there is one).
 using System;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -10,21 +9,15 @@ namespace Oblatix.ManicTime.Shared.DeviceInformation
 {
     public class DeviceInfo
     {
-        public DeviceInfo(string deviceId, string deviceName, string userName, string operatingSystem)
+        public DeviceInfo(string deviceId, string userName)
         {
             DeviceId = deviceId;
-            DeviceName = deviceName;
             UserName = userName;
-            OperatingSystem = operatingSystem;
         }
 
         public string DeviceId { get; }
 
-        public string DeviceName { get; }
-
         public string UserName { get; }
-
-        public string OperatingSystem { get; }
     }
 
     public interface IDeviceInfoReader
@@ -41,7 +34,7 @@ namespace Oblatix.ManicTime.Shared.DeviceInformation
             string deviceId = File.Exists(MachineIdFile)
                 ? (await File.ReadAllTextAsync(MachineIdFile, cancellationToken).ConfigureAwait(false)).Trim()
                 : Environment.MachineName;
-            return new DeviceInfo(deviceId, Environment.MachineName, Environment.UserName, RuntimeInformation.OSDescription);
+            return new DeviceInfo(deviceId, Environment.UserName);
         }
     }
 }

@@ -2,6 +2,7 @@
 // Sha512Helper (lowercase hex of SHA-512 over UTF-8) and EnumerableHelper (Each, Batch).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using Oblatix.ManicTime.Shared.Logging;
@@ -33,20 +34,6 @@ namespace Oblatix.ManicTime.Shared.Helpers
                 action(item);
         }
 
-        public static IEnumerable<T[]> Batch<T>(this IEnumerable<T> items, int size)
-        {
-            var batch = new List<T>(size);
-            foreach (T item in items)
-            {
-                batch.Add(item);
-                if (batch.Count == size)
-                {
-                    yield return batch.ToArray();
-                    batch.Clear();
-                }
-            }
-            if (batch.Count > 0)
-                yield return batch.ToArray();
-        }
+        public static IEnumerable<T[]> Batch<T>(this IEnumerable<T> items, int size) => items.Chunk(size);
     }
 }

@@ -4,16 +4,13 @@ using Oblatix.ManicTime.Shared.DeviceInformation;
 using Oblatix.ManicTime.Shared.Ioc;
 using Oblatix.ManicTime.Shared.StartupServices;
 using Shared.Storage;
-using Shared.Storage.AppSettings;
 using Shared.Storage.DatabaseInitialization;
 using Shared.Storage.Databases.Sql.Timelines;
-using Shared.Storage.QuickBooksSettings;
 using Shared.Storage.Sqlite;
 using Shared.Storage.Sqlite.DocumentDb;
 using Shared.Storage.Sqlite.Sequences;
 using Shared.Storage.Timelines;
 using Shared.Storage.Timelines.ChangeLogs.Indexes.EntityKey;
-using Shared.Storage.Timesheets;
 
 namespace Oblatix.ManicTime.Shared
 {
@@ -33,9 +30,6 @@ namespace Oblatix.ManicTime.Shared
             builder.RegisterType<TimelineService>().As<ITimelineService>().SingleInstance();
             builder.RegisterType<ChangeLogEntityKeyIndexDatabase>().As<IChangeLogEntityKeyIndexDatabase>().SingleInstance();
             builder.RegisterType<SqlTimelineDatabaseProvider>().As<ISqlTimelineDatabaseProvider>().SingleInstance();
-            builder.RegisterType<SettingsDatabase>().SingleInstance();
-            builder.RegisterType<TimesheetDatabase>().SingleInstance();
-            builder.RegisterType<QuickBooksSettingsDatabase>().SingleInstance();
             builder.RegisterType<StorageConfigurationService>();
             builder.RegisterType<DatabaseInitializationService>();
         }

@@ -21,7 +21,7 @@ namespace System.Data.SqlServerCe
                 if (equals < 0)
                     continue;
                 string key = part.Substring(0, equals).Trim();
-                if (key.Equals("Data Source", StringComparison.OrdinalIgnoreCase) || key.Equals("DataSource", StringComparison.OrdinalIgnoreCase))
+                if (key.Equals("Data Source", StringComparison.OrdinalIgnoreCase))
                 {
                     return new SqliteConnectionStringBuilder
                     {

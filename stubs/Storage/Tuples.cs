@@ -19,13 +19,10 @@ namespace Shared.Storage
         public Triple(T1 first, T2 second, T3 third)
         {
             First = first;
-            Second = second;
             Third = third;
         }
 
         public T1 First { get; }
-
-        public T2 Second { get; }
 
         public T3 Third { get; }
     }

@@ -11,16 +11,10 @@ namespace Oblatix.ManicTime.Shared.SystemInformation
     {
         public SystemEnvironment(DeviceInfo deviceInfo)
         {
-            DeviceName = deviceInfo.DeviceName;
-            UserName = deviceInfo.UserName;
             byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes(deviceInfo.DeviceId + "|" + deviceInfo.UserName));
             EnvironmentId = new Guid(hash.AsSpan(0, 16)).ToString("N");
         }
 
         public string EnvironmentId { get; }
-
-        public string DeviceName { get; }
-
-        public string UserName { get; }
     }
 }

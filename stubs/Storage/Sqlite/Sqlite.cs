@@ -24,17 +24,12 @@ namespace Shared.Storage.Sqlite
                 DataSource = databasePath,
                 Mode = create ? SqliteOpenMode.ReadWriteCreate : SqliteOpenMode.ReadWrite
             };
-            // the bundled SQLite has no encryption: a Password keyword would make every open fail
-            if (!string.IsNullOrEmpty(password))
-                builder.Password = password;
             return builder.ToString();
         }
     }
 
     public interface ISqliteDatabaseProvider
     {
-        string ConnectionString { get; }
-
         SqliteConnection OpenConnection();
     }
 
@@ -49,11 +44,9 @@ namespace Shared.Storage.Sqlite
             this.appSettings = appSettings;
         }
 
-        public string ConnectionString => appSettings.GetSnapshot().Get<string>(ConnectionStringSetting);
-
         public SqliteConnection OpenConnection()
         {
-            string connectionString = ConnectionString;
+            string connectionString = appSettings.GetSnapshot().Get<string>(ConnectionStringSetting);
             if (string.IsNullOrEmpty(connectionString))
                 throw new System.InvalidOperationException("Storage is not configured: the setting " + ConnectionStringSetting + " is empty.");
             var connection = new SqliteConnection(connectionString);
@@ -67,15 +60,9 @@ namespace Shared.Storage.Sqlite
         public SqliteDatabaseOptions(string connectionString, string name, object extra)
         {
             ConnectionString = connectionString;
-            Name = name;
-            Extra = extra;
         }
 
         public string ConnectionString { get; }
-
-        public string Name { get; }
-
-        public object Extra { get; }
     }
 
     public class SqliteSqlDatabaseProvider

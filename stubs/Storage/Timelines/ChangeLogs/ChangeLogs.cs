@@ -4,7 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
+using Oblatix.ManicTime.Shared.Database;
 
 namespace Shared.Storage.Timelines.ChangeLogs
 {
@@ -33,14 +33,7 @@ namespace Shared.Storage.Timelines.ChangeLogs
 
         public void Add(string column, object value) => values[column] = value;
 
-        public T GetValue<T>(string column)
-        {
-            if (!values.TryGetValue(column, out object value) || value == null)
-                return default(T);
-            if (value is T typed)
-                return typed;
-            return (T)Convert.ChangeType(value, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), CultureInfo.InvariantCulture);
-        }
+        public T GetValue<T>(string column) => DatabaseExtensions.ChangeType<T>(values.GetValueOrDefault(column));
 
         public IEnumerator<KeyValuePair<string, object>> GetEnumerator() => values.GetEnumerator();
 

@@ -3,13 +3,10 @@ namespace Shared.Storage.Timelines.ChangeLogs.Indexes
 {
     public sealed class ChangeLogIndex
     {
-        public ChangeLogIndex(string changeLogKey, int count)
+        public ChangeLogIndex(int count)
         {
-            ChangeLogKey = changeLogKey;
             Count = count;
         }
-
-        public string ChangeLogKey { get; }
 
         public int Count { get; }
     }

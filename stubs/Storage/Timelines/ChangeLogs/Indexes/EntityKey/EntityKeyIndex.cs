@@ -56,7 +56,7 @@ namespace Shared.Storage.Timelines.ChangeLogs.Indexes.EntityKey
                     },
                     cancellationToken).ConfigureAwait(false);
             }
-            return new ChangeLogIndex(changeLog.Key, items.Length);
+            return new ChangeLogIndex(items.Length);
         }
     }
 }
