@@ -120,6 +120,7 @@ namespace ManicTime.Client.Win.Migrator.Tests
             Assert.Equal(new[] { "Weekly applications", "Monthly computer usage" }, timesheets.Select(sheet => (string)sheet["title"]));
             Assert.Equal("timelineValue:t3/Applications\ntimelineValue:t2", (string)timesheets[0]["selectedColumns"]);
             Assert.Equal("Away", (string)timesheets[0]["excludedLabels"]);
+            Assert.True((bool)timesheets[0]["showWorkTime"]);
         }
 
         [Fact]

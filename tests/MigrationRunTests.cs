@@ -46,6 +46,18 @@ namespace ManicTime.Client.Win.Migrator.Tests
         }
 
         [Fact]
+        public void RepeatedRunReplacesTheEarlierTarget()
+        {
+            using var run = new MigratorRun();
+            File.WriteAllText(run.TargetPath, "an earlier migration");
+            run.StartOnSample();
+
+            Assert.Equal(0, run.ExitCode);
+            Assert.DoesNotContain("ERROR", run.Output);
+            Assert.Equal(4, run.Query("SELECT Id FROM Documents WHERE Name = 'ViewTimeline'").Count);
+        }
+
+        [Fact]
         public void CancelledRunCopiesNothing()
         {
             using var run = new MigratorRun();

@@ -21,6 +21,18 @@ namespace ManicTime.Client.Win.Migrator.Tests
             Assert.DoesNotContain("Inbox - Outlook", contents);
         }
 
+        [Fact]
+        public void TimelineThatGetsNoViewTimelineGetsNoTargetTimeline()
+        {
+            using var run = new MigratorRun().ChangeSource("INSERT INTO [TimeLine] ([Id], [TypeName], [DisplayName], [DisplayOrder], [GenericTypeName], [SourceTypeName], [SourceAddress], [UpdateInterval]) "
+                + "VALUES (5, 'ManicTime/Tags', 'Team tags', 5, 'ManicTime/Tags', 'ManicTime/Server', '9:team:Team tags', 0)").StartOnSample();
+
+            Assert.Equal(0, run.ExitCode);
+            Assert.Contains("Timeline Team tags (ManicTime/Server) is not migrated.", run.Output);
+            Assert.Equal(4, run.Query("SELECT Id FROM Documents WHERE Name = 'Timeline'").Count);
+            Assert.Equal(4, run.Query("SELECT name FROM sqlite_master WHERE name LIKE '%_Changes'").Count);
+        }
+
         [Theory]
         [InlineData("DELETE FROM [Folder] WHERE [Id] = 2", "the document folders are missing from the source database: ManicTime/File.")]
         [InlineData("DELETE FROM [Group] WHERE [Id] = 2", "the computer usage groups are missing from the source database: ManicTime/Away.")]

@@ -115,7 +115,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate
             {
                 var appSettingsSnapshot = this.appSettings.GetSnapshot();
                 MigratorConsoleWriter.Write(new ConsoleEntry.Info(ResourceStrings.GetString(33444)));
-                File.Copy(this.targetCoreDatabasePath, this.coreDatabasePath);
+                File.Copy(this.targetCoreDatabasePath, this.coreDatabasePath, true);
 
                 if (string.IsNullOrEmpty((string)appSettingsSnapshot.GetCurrentEnvironmentValueOrDefaultFromAppConfig(ResourceStrings.GetString(32866))))
                 {

@@ -11,6 +11,7 @@ using Oblatix.ManicTime.Shared.SystemInformation;
 using ManicTime.Client.Win.Migrator.Commands.Migrate;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Source;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core;
+using ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Plugins;
 using Shared.Storage.Databases;
 using Shared.Storage.Timelines;
 using Shared.Storage.Timelines.ChangeLogs;
@@ -48,6 +49,12 @@ internal partial class MigrationStartupService
             {
                 cancellationToken.ThrowIfCancellationRequested();
                 string timelineKey = TimelineKeyPrefix + sourceTimeline.TimelineId.ToString(CultureInfo.InvariantCulture);
+                // a timeline that gets no view timeline gets no target timeline either
+                if (!TimelinePluginsHelper.MigrateTargetValues(sourceTimeline, timelineKey, info, out _, out _, out _, out _))
+                {
+                    Log.Info("Timeline {0} ({1}) is not migrated.", sourceTimeline.DisplayName, sourceTimeline.SourceTypeName);
+                    continue;
+                }
                 Timeline timeline = await timelineService.CreateTimelineAsync(environment, sourceTimeline.TypeName, timelineKey, cancellationToken).ConfigureAwait(false);
 
                 using (IDatabaseTransaction transaction = await sqlDatabase.BeginTransactionAsync(cancellationToken).ConfigureAwait(false))

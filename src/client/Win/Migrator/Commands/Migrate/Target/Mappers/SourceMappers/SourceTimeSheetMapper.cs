@@ -42,7 +42,7 @@ internal static class MigrationHelpers
 		result.ShowTimelineTime((int)timeSheet.Display.ShowTimelineTime);
 		result.ShowTimelineTimePercentage(timeSheet.Display.ShowTimelineTimePercentage);
 		result.ShowTimelineTimePercentageWithConversion(timeSheet.ShowTimelineTimePercentageWithConversion);
-		result.ShowWorkTime(!timeSheet.ShowWorkTime);
+		result.ShowWorkTime(timeSheet.ShowWorkTime);
 		result.GroupByRows(timeSheet.GroupByRows);
 		result.Title(timeSheet.Title);
 		result.IsBuiltIn(false);
