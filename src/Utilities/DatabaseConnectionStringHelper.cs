@@ -7,28 +7,28 @@ internal static class TripleDesHelper
 {
     internal static string EncryptTripleDes(string connectionString)
     {
-        var tdes = new TripleDESCryptoServiceProvider();
+        using var tdes = new TripleDESCryptoServiceProvider();
         var key = "123456781234567812345678".Select(c => (byte)c).ToArray();
         var initVector = "12345678".Select(c => (byte)c).ToArray();
-        var encryptor = tdes.CreateEncryptor(key, initVector);
+        using var encryptor = tdes.CreateEncryptor(key, initVector);
 
-        var connectionStringBytes = Convert.FromBase64String(connectionString);
+        var connectionStringBytes = Encoding.UTF8.GetBytes(connectionString);
 
         var encryptedConnectionString = encryptor.TransformFinalBlock(connectionStringBytes, 0, connectionStringBytes.Length);
-        return Encoding.UTF8.GetString(encryptedConnectionString);
+        return Convert.ToBase64String(encryptedConnectionString);
     }
 
     internal static string DecryptTripleDes(string protectedConnectionString)
     {
-        var tdes = new TripleDESCryptoServiceProvider();
+        using var tdes = new TripleDESCryptoServiceProvider();
         var key = "123456781234567812345678".Select(c => (byte)c).ToArray();
         var initVector = "12345678".Select(c => (byte)c).ToArray();
-        var encryptor = tdes.CreateDecryptor(key, initVector);
+        using var encryptor = tdes.CreateDecryptor(key, initVector);
 
-        var connectionStringBytes = Encoding.UTF8.GetBytes(protectedConnectionString);
+        var connectionStringBytes = Convert.FromBase64String(protectedConnectionString);
 
         var decryptedConnectionString = encryptor.TransformFinalBlock(connectionStringBytes, 0, connectionStringBytes.Length);
 
-        return Convert.ToBase64String(decryptedConnectionString);
+        return Encoding.UTF8.GetString(decryptedConnectionString);
     }
 }

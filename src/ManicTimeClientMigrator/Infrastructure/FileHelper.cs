@@ -15,7 +15,7 @@ namespace ManicTime.Client.Win.Migrator.Infrastructure
             CancellationToken cancellationToken)
         {
             cancellationToken.ThrowIfCancellationRequested();
-            using var source = System.IO.File.Open(sourceFileName, FileMode.Open);
+            using var source = System.IO.File.Open(sourceFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
             cancellationToken.ThrowIfCancellationRequested();
             using var destination = System.IO.File.Open(destinationFileName, overwrite ? FileMode.Create : FileMode.CreateNew);
             cancellationToken.ThrowIfCancellationRequested();

@@ -79,7 +79,7 @@ namespace ManicTime.Client.Win.Migrator.Infrastructure
         {
             for (var day = start.Date; day <= end.Date; day = day.AddDays(1))
             {
-                if ((daysOfWeek == null) || daysOfWeek.Contains(day.DayOfWeek))
+                if ((daysOfWeek == null) || (daysOfWeek.Length == 0) || daysOfWeek.Contains(day.DayOfWeek))
                     yield return day;
             }
         }
@@ -105,7 +105,7 @@ namespace ManicTime.Client.Win.Migrator.Infrastructure
 
         public static DateTimeOffset GetMonthFirstDate(this DateTimeOffset date)
         {
-            return new DateTime(date.Year, date.Month, 1);
+            return new DateTimeOffset(date.Year, date.Month, 1, 0, 0, 0, date.Offset);
         }
 
         public static DateTime GetYearFirstDate(this DateTime date)

@@ -50,7 +50,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
 				foreach (object[] row in connection.ExecuteQuery(sql2))
 				{
 					cancelToken.ThrowIfCancellationRequested();
-					yield return new SourceGroupList(Convert.ToInt32(row[0]), Convert.ToDateTime(row[1]), Convert.ToInt64(row[2]), groupMap[Convert.ToInt32(row[0])]);
+					yield return new SourceGroupList(Convert.ToInt32(row[0]), Convert.ToDateTime(row[1]), Convert.ToInt64(row[2]), groupMap[Convert.ToInt32(row[3])]);
 				}
 			}
 		}

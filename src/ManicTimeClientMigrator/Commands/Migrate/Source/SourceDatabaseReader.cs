@@ -80,7 +80,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
         {
             using (var connection = OpenConnection(cancellationToken))
             {
-                var command = "select Id, Name, `Key`, Data, CreatedAt from TagSourceInstanceCache";
+                var command = "select Id, Name, [Key], Data, CreatedAt from TagSourceInstanceCache";
 
                 foreach (var row in connection.ExecuteReaderAsEnumerable(command))
                 {
@@ -95,7 +95,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
         {
             using (var connection = OpenConnection(cancellationToken))
             {
-                var command = "select Identifier, Name, BaseUri, ApiKey, CreatedAt, LastModifiedAt from `Server`";
+                var command = "select Identifier, Name, BaseUri, ApiKey, CreatedAt, LastModifiedAt from [Server]";
 
                 foreach (var row in connection.ExecuteReaderAsEnumerable(command))
                 {
@@ -117,7 +117,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
         {
             using (var connection = OpenConnection(cancellationToken))
             {
-                var command = "select Identifier, Name, BaseUri, ApiKey, CreatedAt, LastModifiedAt from `Server`";
+                var command = "select Identifier, Name, BaseUri, ApiKey, CreatedAt, LastModifiedAt from [Server]";
 
                 foreach (var row in connection.ExecuteReaderAsEnumerable(command))
                 {

@@ -12,7 +12,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.TagSource.FreshB
         {
             string date = Index.Split(':')[0];
 
-            return DateTime.Parse(date);
+            return DateTime.Parse(date, CultureInfo.InvariantCulture);
         }
 
         public int GetProjectId()
