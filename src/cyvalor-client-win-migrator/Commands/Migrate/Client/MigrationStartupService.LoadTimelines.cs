@@ -49,7 +49,7 @@ internal partial class MigrationStartupService
             {
                 cancellationToken.ThrowIfCancellationRequested();
                 string timelineKey = TimelineKeyPrefix + sourceTimeline.TimelineId.ToString(CultureInfo.InvariantCulture);
-                // a timeline that gets no view timeline gets no target timeline either
+                // the check CreateViewTimelineAsync makes, asked first: a timeline that gets no view timeline gets no target timeline
                 if (!TimelinePluginsHelper.MigrateTargetValues(sourceTimeline, timelineKey, info, out _, out _, out _, out _))
                 {
                     Log.Info("Timeline {0} ({1}) is not migrated.", sourceTimeline.DisplayName, sourceTimeline.SourceTypeName);
@@ -60,11 +60,6 @@ internal partial class MigrationStartupService
                 using (IDatabaseTransaction transaction = await sqlDatabase.BeginTransactionAsync(cancellationToken).ConfigureAwait(false))
                 {
                     ViewTimeline viewTimeline = await targetCoreDatabase.CreateViewTimelineAsync(transaction, sourceTimeline, timeline.TimelineKey, info, cancellationToken).ConfigureAwait(false);
-                    if (viewTimeline == null)
-                    {
-                        Log.Info("Timeline {0} ({1}) is not migrated.", sourceTimeline.DisplayName, sourceTimeline.SourceTypeName);
-                        continue;
-                    }
                     info.SourceTimelineIdToTargetTimelineMap.Add(sourceTimeline.TimelineId, viewTimeline);
 
                     Tuple<ChangeLog, EntityKeyItem[]> changeLog = await BuildChangeLogAsync(timeline, transaction, cancellationToken, changeLogLoader.GetActivityCount(sourceTimeline), count, sourceTimeline, idMap);
