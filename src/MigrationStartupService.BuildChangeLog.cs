@@ -53,7 +53,7 @@ internal partial class MigrationStartupService : IStartupService
 			RandomSequence firstSequence = firstGroupChange == null ? null : firstGroupChange.Sequence;
 			Change lastGroupChange = groupChanges.LastOrDefault();
 			RandomSequence lastSequence = lastGroupChange == null ? null : lastGroupChange.Sequence;
-			int remaining = groupChanges.Any() ? groupChanges.Max(DelegateCache.Instance.ChangeSortKey) : 0;
+			int remaining = groupChanges.Any() ? groupChanges.Max(DelegateCache.Instance.GetChangeId) : 0;
 			EnumerableHelper.Each(groupChanges, changeCallback);
 
 			Change[] tagChanges = ReadChangeLogsByFolder(sourceTimeline.TypeName, sourceTimeline.Id, activityMap, lastSequence, remaining, context.Token);
@@ -66,7 +66,7 @@ internal partial class MigrationStartupService : IStartupService
 			Change lastTagChange = tagChanges.LastOrDefault();
 			RandomSequence lastTagSequence = lastTagChange == null ? null : lastTagChange.Sequence;
 			lastSequence = lastTagSequence ?? lastSequence;
-			remaining = tagChanges.Any() ? tagChanges.Max(DelegateCache.Instance.ChangeSortKeyB) : remaining;
+			remaining = tagChanges.Any() ? tagChanges.Max(DelegateCache.Instance.GetChangeId) : remaining;
 			EnumerableHelper.Each(tagChanges, changeCallback);
 
 			IDisposable readScope = PerformanceScope.Start(ResourceStrings.GetString(34803), null);
@@ -83,7 +83,7 @@ internal partial class MigrationStartupService : IStartupService
 						Change[] activityChanges = BuildChangeLogs(sourceTimeline.TypeName, context.Timeline.Schema, batch, activityMap, groupMap, timelineMap, nameMap, keyMap, tagMap, idMap, lastSequence, remaining, context.Token);
 						firstSequence = firstSequence ?? activityChanges.First().Sequence;
 						lastSequence = activityChanges.Last().Sequence;
-						remaining = activityChanges.Max(DelegateCache.Instance.ChangeSortKeyC);
+						remaining = activityChanges.Max(DelegateCache.Instance.GetChangeId);
 						EnumerableHelper.Each(activityChanges, changeCallback);
 					}
 

@@ -12,7 +12,7 @@ internal partial class MigrationStartupService
         public Dictionary<int, int> Map;
 
         // a folder still to be migrated: not yet mapped to a change
-        internal bool ContainsId(int folderId) => !Map.ContainsKey(folderId);
+        internal bool IsNotMapped(int folderId) => !Map.ContainsKey(folderId);
     }
 
     internal sealed class DocumentFolderContext
@@ -20,7 +20,7 @@ internal partial class MigrationStartupService
         public Dictionary<int, SourceFolder> Folders;
 
         // true when no folder has this key hash (it is missing from the source)
-        internal bool AllFoldersMatch(string keyHash) => Folders.Values.All(folder => folder.Key != keyHash);
+        internal bool IsMissing(string keyHash) => Folders.Values.All(folder => folder.Key != keyHash);
 
         internal SourceFolder FindFolder(string keyHash) => Folders.Values.First(folder => folder.Key == keyHash);
     }
@@ -30,7 +30,7 @@ internal partial class MigrationStartupService
         public Dictionary<int, SourceGroup> GroupsById;
 
         // true when no group has this key hash (it is missing from the source)
-        internal bool AnyGroupNamed(string keyHash) => !GroupsById.Values.Any(group => group.Key == keyHash);
+        internal bool IsMissing(string keyHash) => !GroupsById.Values.Any(group => group.Key == keyHash);
 
         internal SourceGroup FindGroupNamed(string keyHash) => GroupsById.Values.First(group => group.Key == keyHash);
     }
@@ -40,7 +40,7 @@ internal partial class MigrationStartupService
         public Dictionary<int, int> IdMap;
 
         // a folder still to be migrated: not yet mapped to a change
-        internal bool IsMapped(int folderId) => !IdMap.ContainsKey(folderId);
+        internal bool IsNotMapped(int folderId) => !IdMap.ContainsKey(folderId);
     }
 
     internal sealed class FolderFilterContext
@@ -54,27 +54,13 @@ internal partial class MigrationStartupService
     {
         public static readonly DelegateCache Instance = new DelegateCache();
 
-        internal int ChangeSortKey(Change change) => change.Id;
-
-        internal int ChangeSortKeyB(Change change) => change.Id;
-
-        internal int ChangeSortKeyC(Change change) => change.Id;
+        internal int GetChangeId(Change change) => change.Id;
 
         // the selected server is the one whose synchronisation is not paused (ServerMigration.CreateServerSettings)
-        internal bool IsMissingServerSettings(SettingsServerDto server) => !server.IsSyncPaused;
+        internal bool IsSyncNotPaused(SettingsServerDto server) => !server.IsSyncPaused;
 
-        internal int FolderSortKey(SourceFolder folder) => folder.FolderId;
+        internal int GetFolderId(SourceFolder folder) => folder.FolderId;
 
-        internal int FolderSortKeyB(SourceFolder folder) => folder.FolderId;
-
-        internal int FolderSortKeyC(SourceFolder folder) => folder.FolderId;
-
-        internal int FolderSortKeyD(SourceFolder folder) => folder.FolderId;
-
-        internal int GroupSortKey(SourceGroup group) => group.GroupId;
-
-        internal bool HasGroupValue(SourceGroup group) => HasSourceGroupId(group);
-
-        internal int GroupValue(SourceGroup group) => GetSourceGroupId(group);
+        internal int GetGroupId(SourceGroup group) => group.GroupId;
     }
 }

@@ -16,12 +16,12 @@ internal partial class MigrationStartupService : IStartupService
 {
     private void UpdateSettingsFromSource(ref DynamicSettings settings, CancellationToken cancellationToken)
     {
-        using (SingletonHolder177.dui(ResourceStrings.GetString(34291), null))
+        using (Logger.BeginScope(ResourceStrings.GetString(34291), null))
         {
-            int? sourceValue = SingletonHolder199.dwa(sourceReader, ResourceStrings.GetString(34077), cancellationToken);
+            int? sourceValue = sourceReader.GetSequenceValue(ResourceStrings.GetString(34077), cancellationToken);
             if (sourceValue.HasValue && sourceValue.Value != 0)
             {
-                settings = SingletonHolder021.dii(settings, ResourceStrings.GetString(34067), (object)sourceValue.Value);
+                settings = settings.Add(ResourceStrings.GetString(34067), (object)sourceValue.Value);
             }
         }
     }
@@ -29,20 +29,20 @@ internal partial class MigrationStartupService : IStartupService
     private void ApplyTargetSettings(MigrationInfo migration, ref DynamicSettings settings, CancellationToken cancellationToken)
     {
         SettingsServerDto[] otherServers = default;
-        using (SingletonHolder177.dui(ResourceStrings.GetString(34105), null))
+        using (Logger.BeginScope(ResourceStrings.GetString(34105), null))
         {
-            Tuple<int?, SettingsServerDto[]> result = SingletonHolder203.dwi(sourceReader, importSink, migration, cancellationToken);
+            Tuple<int?, SettingsServerDto[]> result = ServerMigration.MigrateServers(sourceReader, importSink, migration, cancellationToken);
             int? timelineId = result.Item1;
             SettingsServerDto[] servers = result.Item2;
             if (!servers.Any())
             {
                 return;
             }
-            SingletonHolder205.dwm(migration, timelineId);
-            SettingsServerDto server = servers.First(DelegateCache.Instance.IsMissingServerSettings);
+            migration.SetPrimaryServer(timelineId);
+            SettingsServerDto server = servers.First(DelegateCache.Instance.IsSyncNotPaused);
             otherServers = servers.Except(new[] { server }).ToArray();
-            settings = SingletonHolder021.dii(settings, ResourceStrings.GetString(34122), server);
-            settings = SingletonHolder021.dii(settings, ResourceStrings.GetString(34115), otherServers);
+            settings = settings.Add(ResourceStrings.GetString(34122), server);
+            settings = settings.Add(ResourceStrings.GetString(34115), otherServers);
         }
     }
 
@@ -50,60 +50,60 @@ internal partial class MigrationStartupService : IStartupService
     {
         var changeContext = new DocumentChangeContext();
         changeContext.Map = folderIdMap;
-        using (SingletonHolder177.dui(ResourceStrings.GetString(34156), null))
+        using (Logger.BeginScope(ResourceStrings.GetString(34156), null))
         {
-            if (SingletonHolder209.dwu(tableName, SingletonHolder208.dws(SingletonHolder207.dwq(ChangeLogSchemas.Document))))
+            if (tableName == ChangeLogSchemas.Document.Name)
             {
                 var folderContext = new DocumentFolderContext();
-                var folderKeys = new[] { SingletonHolder211.dwy(DocumentFolderKeys.WebSites), SingletonHolder211.dwy(DocumentFolderKeys.Files) };
-                folderContext.Folders = SingletonHolder212.dxa(sourceReader, folderKeys, cancellationToken).ToDictionary(DelegateCache.Instance.FolderSortKey);
-                var missingKeys = folderKeys.Where(folderContext.AllFoldersMatch).Select(DocumentFolderKeys.GetDisplayKeyFromKeyHash).ToArray();
+                var folderKeys = new[] { DocumentFolderKeys.GetKeyHashFromKey(DocumentFolderKeys.WebSites), DocumentFolderKeys.GetKeyHashFromKey(DocumentFolderKeys.Files) };
+                folderContext.Folders = sourceReader.GetFolders(folderKeys, cancellationToken).ToDictionary(DelegateCache.Instance.GetFolderId);
+                var missingKeys = folderKeys.Where(folderContext.IsMissing).Select(DocumentFolderKeys.GetDisplayKeyFromKeyHash).ToArray();
                 if (missingKeys.Any())
                 {
-                    throw SingletonHolder063.dlo(string.Concat(ResourceStrings.GetString(34163), string.Join(ResourceStrings.GetString(33930), missingKeys), ResourceStrings.GetString(33927)));
+                    throw new InvalidOperationException(string.Concat(ResourceStrings.GetString(34163), string.Join(ResourceStrings.GetString(33930), missingKeys), ResourceStrings.GetString(33927)));
                 }
                 var changes = new List<Change>();
                 RandomSequence sequence = null;
                 var changeId = 0;
                 foreach (var folder in folderKeys.Select(folderContext.FindFolder))
                 {
-                    TryMigrateFolder(tableName, SingletonHolder217.dxk(folder), changeContext.Map, folderContext.Folders, changes, ref sequence, ref changeId);
+                    TryMigrateFolder(tableName, folder.FolderId, changeContext.Map, folderContext.Folders, changes, ref sequence, ref changeId);
                 }
                 return changes.ToArray();
             }
-            if (SingletonHolder209.dwu(tableName, SingletonHolder208.dws(SingletonHolder207.dwq(ChangeLogSchemas.ComputerUsage))))
+            if (tableName == ChangeLogSchemas.ComputerUsage.Name)
             {
                 var usageContext = new ComputerUsageContext();
                 var groupKeys = new[]
                 {
-                    SingletonHolder222.dxu(ComputerUsageKeys.Active),
-                    SingletonHolder222.dxu(ComputerUsageKeys.Away),
-                    SingletonHolder222.dxu(ComputerUsageKeys.SessionLocked),
-                    SingletonHolder222.dxu(ComputerUsageKeys.PowerOff)
+                    ComputerUsageKeys.GetKeyHashFromKey(ComputerUsageKeys.Active),
+                    ComputerUsageKeys.GetKeyHashFromKey(ComputerUsageKeys.Away),
+                    ComputerUsageKeys.GetKeyHashFromKey(ComputerUsageKeys.SessionLocked),
+                    ComputerUsageKeys.GetKeyHashFromKey(ComputerUsageKeys.PowerOff)
                 };
-                usageContext.GroupsById = SingletonHolder223.dxw(sourceReader, groupKeys, cancellationToken).ToDictionary(DelegateCache.Instance.GroupSortKey);
-                var missingKeys = groupKeys.Where(usageContext.AnyGroupNamed).Select(ComputerUsageKeys.GetDisplayKeyFromKeyHash).ToArray();
+                usageContext.GroupsById = sourceReader.GetGroups(groupKeys, cancellationToken).ToDictionary(DelegateCache.Instance.GetGroupId);
+                var missingKeys = groupKeys.Where(usageContext.IsMissing).Select(ComputerUsageKeys.GetDisplayKeyFromKeyHash).ToArray();
                 if (missingKeys.Any())
                 {
-                    throw SingletonHolder063.dlo(string.Concat(ResourceStrings.GetString(33947), string.Join(ResourceStrings.GetString(33930), missingKeys), ResourceStrings.GetString(33927)));
+                    throw new InvalidOperationException(string.Concat(ResourceStrings.GetString(33947), string.Join(ResourceStrings.GetString(33930), missingKeys), ResourceStrings.GetString(33927)));
                 }
                 var changes = new List<Change>();
                 RandomSequence sequence = null;
                 var changeId = 0;
                 int[] folderIds = usageContext.GroupsById.Values
-                    .Where(DelegateCache.Instance.HasGroupValue)
-                    .Select(DelegateCache.Instance.GroupValue)
+                    .Where(DelegateCache.Instance.HasGroupFolderId)
+                    .Select(DelegateCache.Instance.GetGroupFolderId)
                     .Distinct()
-                    .Where(changeContext.ContainsId)
+                    .Where(changeContext.IsNotMapped)
                     .ToArray();
                 var folders = new Dictionary<int, SourceFolder>();
                 if (folderIds.Any())
                 {
-                    folders.AddRange(SingletonHolder226.dyc(sourceReader, folderIds, cancellationToken).ToDictionary(DelegateCache.Instance.FolderSortKeyB));
+                    folders.AddRange(sourceReader.GetFolders(folderIds, cancellationToken).ToDictionary(DelegateCache.Instance.GetFolderId));
                 }
                 foreach (var group in groupKeys.Select(usageContext.FindGroupNamed))
                 {
-                    SingletonHolder230.dyk(tableName, schema, SingletonHolder229.dyi(group), changeContext.Map, groupIdMap, namesById, usageContext.GroupsById, folders, changes, idsByName, ref sequence, ref changeId);
+                    TryMigrateGroup(tableName, schema, group.GroupId, changeContext.Map, groupIdMap, namesById, usageContext.GroupsById, folders, changes, idsByName, ref sequence, ref changeId);
                 }
                 return changes.ToArray();
             }
@@ -115,11 +115,11 @@ internal partial class MigrationStartupService : IStartupService
     {
         var changeContext = new FolderChangeContext();
         changeContext.IdMap = folderIdMap;
-        using (SingletonHolder177.dui(ResourceStrings.GetString(33939), null))
+        using (Logger.BeginScope(ResourceStrings.GetString(33939), null))
         {
             var filterContext = new FolderFilterContext();
-            SourceFolder[] folders = SingletonHolder233.dyq(sourceReader, groupId, cancellationToken).ToArray();
-            filterContext.FolderIds = folders.Select(DelegateCache.Instance.FolderSortKeyC).Distinct().Where(changeContext.IsMapped).ToArray();
+            SourceFolder[] folders = sourceReader.GetFolders(groupId, cancellationToken).ToArray();
+            filterContext.FolderIds = folders.Select(DelegateCache.Instance.GetFolderId).Distinct().Where(changeContext.IsNotMapped).ToArray();
             if (!filterContext.FolderIds.Any())
             {
                 return new Change[0];
@@ -127,8 +127,8 @@ internal partial class MigrationStartupService : IStartupService
             var changes = new List<Change>();
             foreach (var folder in folders)
             {
-                var childFolders = folders.Where(filterContext.ContainsFolderId).ToDictionary(DelegateCache.Instance.FolderSortKeyD);
-                TryMigrateFolder(tableName, SingletonHolder217.dxk(folder), changeContext.IdMap, childFolders, changes, ref sequence, ref changeId);
+                var childFolders = folders.Where(filterContext.ContainsFolderId).ToDictionary(DelegateCache.Instance.GetFolderId);
+                TryMigrateFolder(tableName, folder.FolderId, changeContext.IdMap, childFolders, changes, ref sequence, ref changeId);
             }
             return changes.ToArray();
         }

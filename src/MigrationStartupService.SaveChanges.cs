@@ -23,7 +23,7 @@ internal partial class MigrationStartupService
 			cancellationToken.ThrowIfCancellationRequested();
 			Change[] block = pendingChanges.DequeueRange(ChangeBlockSize).ToArray();
 			Triple<int, Change[], byte[]> bundle = DelegateCache.Instance.ToChangeDtoBundle(new Pair<int, Change[]>(lastChangeLogId + 1, block));
-			lastChangeLogId = DelegateCache.Instance.GetChangeBundleCount(bundle);
+			lastChangeLogId = DelegateCache.Instance.GetChangeBundleId(bundle);
 
 			await targetCoreDatabase.CreateContentRowAsync(transaction, tableName, lastChangeLogId, bundle.Third, cancellationToken).ConfigureAwait(false);
 			await targetCoreDatabase.CreateChangeRowAsync(transaction, tableName, block[block.Length - 1].Id, lastChangeLogId, cancellationToken).ConfigureAwait(false);

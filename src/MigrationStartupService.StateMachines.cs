@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Oblatix.ManicTime.Shared.DeviceInformation;
@@ -13,6 +14,8 @@ using Oblatix.ManicTime.Shared.SystemInformation;
 using ManicTime.Client.Win.Migrator.Commands.Migrate;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Source;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core;
+using ManicTime.Shared;
+using Newtonsoft.Json;
 using Shared.Storage;
 using Shared.Storage.Databases;
 using Shared.Storage.Databases.Sql.Timelines;
@@ -28,57 +31,51 @@ internal partial class MigrationStartupService : IStartupService
     internal sealed partial class DelegateCache
     {
         internal Triple<int, Change[], byte[]> ToChangeDtoBundle(Pair<int, Change[]> bundle) {
-            return SingletonHolder322.efm(SingletonHolder319.efg(bundle), SingletonHolder320.efi(bundle), SingletonHolder321.efk(SingletonHolder320.efi(bundle).Select<Change, ChangeDto>(ChangeDto.CreateFrom).ToArray()));
+            return new Triple<int, Change[], byte[]>(bundle.First, bundle.Second, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(bundle.Second.Select<Change, ChangeDto>(ChangeDto.CreateFrom).ToArray())));
         }
 
-        internal int GetChangeBundleCount(Triple<int, Change[], byte[]> bundle) {
-            return SingletonHolder323.efo(bundle);
+        internal int GetChangeBundleId(Triple<int, Change[], byte[]> bundle) {
+            return bundle.First;
         }
 
         internal bool IsActivityChange(Change change) {
-            return SingletonHolder209.dwu(SingletonHolder275.ebw(change), EntityTypes.Activity);
+            return change.EntityType == EntityTypes.Activity;
         }
 
-        internal bool HasSourceActivityId(SourceActivity activity) {
-            int? id = SingletonHolder241.dzg(activity);
-            return SingletonHolder200.dwc(ref id);
+        internal bool HasActivityGroupListId(SourceActivity activity) {
+            return activity.GroupListId.HasValue;
         }
 
-        internal int GetSourceActivityId(SourceActivity activity) {
-            int? id = SingletonHolder241.dzg(activity);
-            return SingletonHolder202.dwg(ref id);
+        internal int GetActivityGroupListId(SourceActivity activity) {
+            return activity.GroupListId.Value;
         }
 
-        internal bool HasAlternateActivityId(SourceActivity activity) {
-            int? id = SingletonHolder240.dze(activity);
-            return SingletonHolder200.dwc(ref id);
+        internal bool HasActivityGroupId(SourceActivity activity) {
+            return activity.GroupId.HasValue;
         }
 
-        internal int GetAlternateActivityId(SourceActivity activity) {
-            int? id = SingletonHolder240.dze(activity);
-            return SingletonHolder202.dwg(ref id);
+        internal int GetActivityGroupId(SourceActivity activity) {
+            return activity.GroupId.Value;
         }
 
         internal IEnumerable<int> GetSourceGroupIds(SourceGroupList groupList) {
-            return SingletonHolder252.eac(groupList);
+            return groupList.GroupIds;
         }
 
-        internal bool HasSourceGroupId(SourceGroup group) {
-            int? id = SingletonHolder263.eay(group);
-            return SingletonHolder200.dwc(ref id);
+        internal bool HasGroupFolderId(SourceGroup group) {
+            return group.FolderId.HasValue;
         }
 
-        internal int GetSourceGroupId(SourceGroup group) {
-            int? id = SingletonHolder263.eay(group);
-            return SingletonHolder202.dwg(ref id);
+        internal int GetGroupFolderId(SourceGroup group) {
+            return group.FolderId.Value;
         }
 
         internal int GetTimelineMigrationStatus(SourceTimeline timeline) {
-            return (!SingletonHolder047.dki(SingletonHolder324.efq(timeline), ResourceStrings.GetString(33815))) ? StateCodes.das(4) : StateCodes.das(0);
+            return (!timeline.SourceTypeName.IsEqual(ResourceStrings.GetString(33815))) ? 4 : 0;
         }
 
         internal int GetApplicationTimelineStatus(SourceTimeline timeline) {
-            return (!SingletonHolder047.dki(SingletonHolder313.eeu(timeline), SingletonHolder208.dws(SingletonHolder207.dwq(ChangeLogSchemas.Application)))) ? StateCodes.das(4) : StateCodes.das(0);
+            return (!timeline.TypeName.IsEqual(ChangeLogSchemas.Application.Name)) ? 4 : 0;
         }
     }
 
@@ -117,7 +114,7 @@ internal partial class MigrationStartupService : IStartupService
         [DebuggerHidden]
         void IAsyncStateMachine.SetStateMachine(IAsyncStateMachine stateMachine)
         {
-            SingletonHolder376.ejq(ref Builder, stateMachine);
+            Builder.SetStateMachine(stateMachine);
         }
     }
 
@@ -141,21 +138,21 @@ internal partial class MigrationStartupService : IStartupService
 
         internal void WriteChange(Change change)
         {
-            SingletonHolder377.ejs(PendingChanges, change);
-            if (SingletonHolder302.edy(SingletonHolder275.ebw(change), EntityTypes.Activity))
+            PendingChanges.Enqueue(change);
+            if (change.EntityType != EntityTypes.Activity)
             {
-                SingletonHolder380.ejy(EntityKeys, SingletonHolder379.ejw(change, SingletonHolder378.eju(Timeline)));
+                EntityKeys.Add(CreateEntityKey(change, Timeline.Schema));
             }
         }
 
         internal async Task WriteChangesAsync()
         {
-            using (SingletonHolder177.dui(ResourceStrings.GetString(34780), null))
+            using (Logger.BeginScope(ResourceStrings.GetString(34780), null))
             {
-                Tuple<int, int> result = await SingletonHolder383.eke(Owner, Transaction, PendingChanges, LastChangeLogId, SingletonHolder381.eka(SqlLog), SingletonHolder361.eim(SingletonHolder382.ekc(SqlLog)), false, Token).ConfigureAwait(false);
-                LastChangeLogId = SingletonHolder385.eki(result);
-                ProcessedCount = ProcessedCount + SingletonHolder386.ekk(result);
-                SingletonHolder128.dqo(ProgressCallback, ProcessedCount);
+                Tuple<int, int> result = await Owner.SaveChangesAsync(Transaction, PendingChanges, LastChangeLogId, SqlLog.Id, SqlLog.ChangeLog.TableName, false, Token).ConfigureAwait(false);
+                LastChangeLogId = result.Item1;
+                ProcessedCount = ProcessedCount + result.Item2;
+                ProgressCallback(ProcessedCount);
             }
         }
     }

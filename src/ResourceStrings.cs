@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-// The obfuscator's string table: the ids the program's files use, with the values their callers need.
+// The program's string table: the ids the program's files use, with the values their callers need.
 internal static class ResourceStrings
 {
     private static readonly Dictionary<int, string> Strings = new Dictionary<int, string>

@@ -10,9 +10,8 @@ using Newtonsoft.Json;
 using Oblatix.ManicTime.Shared.Database;
 
 // The source reader's query and value helpers, under the names the reader pieces call them by.
-// (Their obfuscated names are in ObfuscatorProxies.cs, section "source reader".)
 
-internal static partial class ValueConverter
+internal static class ValueConverter
 {
     public static int ToInt32(object value) => value == null || value is DBNull ? 0 : Convert.ToInt32(value, CultureInfo.InvariantCulture);
 
@@ -40,19 +39,19 @@ internal static partial class ValueConverter
     }
 }
 
-internal static partial class NullableConverter
+internal static class NullableConverter
 {
     public static string AsString(object value, string defaultValue) => ValueConverter.ToNullableString(value) ?? defaultValue;
 
     public static string ToStringOrDefault(object value, string defaultValue) => AsString(value, defaultValue);
 }
 
-internal static partial class LongValueReader
+internal static class LongValueReader
 {
     public static long ToInt64(object value) => value == null || value is DBNull ? 0L : Convert.ToInt64(value, CultureInfo.InvariantCulture);
 }
 
-internal static partial class CommandBuilder
+internal static class CommandBuilder
 {
     public static IEnumerable<object[]> Create(SqlCeConnection connection, string sql, KeyValuePair<string, object>[] parameters) => connection.ExecuteReaderAsEnumerable(sql, parameters);
 
@@ -79,12 +78,7 @@ internal static class SourceValueExtensions
     public static DateTime ConvertToDateTime(this object value) => ValueConverter.ToNullableDateTime(value) ?? default(DateTime);
 }
 
-internal static partial class QueryExecutor
-{
-    public static IEnumerator<object[]> GetRows(IEnumerable<object[]> rows) => rows.GetEnumerator();
-}
-
-internal static partial class ConnectionFactory
+internal static class ConnectionFactory
 {
     public static SqlCeConnection Open(SourceDatabaseReader reader, CancellationToken cancellationToken) => reader.GetConnection(cancellationToken);
 

@@ -11,16 +11,16 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
         public IEnumerable<SourceDbGroupStatistics> GetAllocatedGroupStatistics(CancellationToken cancelToken)
         {
             cancelToken.ThrowIfCancellationRequested();
-            using (IDisposable command = SingletonHolder177.dui(ResourceStrings.GetString(37950), null))
-            using (SqlCeConnection connection = ConnectionFactory.gmz(this, cancelToken))
+            using (IDisposable command = Logger.BeginScope(ResourceStrings.GetString(37950), null))
+            using (SqlCeConnection connection = OpenConnection(cancelToken))
             {
                 string sql = ResourceStrings.GetString(38134);
-                foreach (object[] row in CommandBuilder.gpd(connection, sql, Array.Empty<KeyValuePair<string, object>>()))
+                foreach (object[] row in CommandBuilder.Create(connection, sql, Array.Empty<KeyValuePair<string, object>>()))
                 {
                     cancelToken.ThrowIfCancellationRequested();
-                    SourceDbGroupStatistics statistics = bam.gtx();
-                    ban.gtz(statistics, ValueConverter.gpj(row[0]));
-                    bao.gub(statistics, NullableConverter.gpl(row[1], null));
+                    SourceDbGroupStatistics statistics = new SourceDbGroupStatistics();
+                    statistics.GroupId = ValueConverter.ToInt32(row[0]);
+                    statistics.Key = NullableConverter.AsString(row[1], null);
                     yield return statistics;
                 }
             }
@@ -29,18 +29,18 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
         public IEnumerable<SourceDbTopStatistics> GetAllocatedTopStatistics(CancellationToken cancellationToken)
         {
             cancellationToken.ThrowIfCancellationRequested();
-            using (IDisposable disposable = SingletonHolder177.dui(ResourceStrings.GetString(37950), null))
-            using (SqlCeConnection connection = ConnectionFactory.gmz(this, cancellationToken))
+            using (IDisposable disposable = Logger.BeginScope(ResourceStrings.GetString(37950), null))
+            using (SqlCeConnection connection = OpenConnection(cancellationToken))
             {
                 string sql = ResourceStrings.GetString(37952);
-                foreach (object[] row in CommandBuilder.gpd(connection, sql, Array.Empty<KeyValuePair<string, object>>()))
+                foreach (object[] row in CommandBuilder.Create(connection, sql, Array.Empty<KeyValuePair<string, object>>()))
                 {
                     cancellationToken.ThrowIfCancellationRequested();
-                    SourceDbTopStatistics statistics = bau.gun();
-                    bav.gup(statistics, ValueConverter.gpj(row[0]));
-                    baw.gur(statistics, ValueConverter.gpj(row[1]));
-                    bax.gut(statistics, NullableConverter.gpl(row[2], null));
-                    bay.guv(statistics, LongValueReader.grt(row[3]));
+                    SourceDbTopStatistics statistics = new SourceDbTopStatistics();
+                    statistics.TimelineId = ValueConverter.ToInt32(row[0]);
+                    statistics.QueryType = ValueConverter.ToInt32(row[1]);
+                    statistics.Key = NullableConverter.AsString(row[2], null);
+                    statistics.MaxCount = LongValueReader.ToInt64(row[3]);
                     yield return statistics;
                 }
             }
@@ -49,18 +49,18 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
         public IEnumerable<SourceDbGroupStatisticsGroup> GetAllocatedGroupStatisticsGroups(CancellationToken cancelToken)
         {
             cancelToken.ThrowIfCancellationRequested();
-            using (IDisposable disposable = SingletonHolder177.dui(ResourceStrings.GetString(38911), null))
-            using (SqlCeConnection connection = ConnectionFactory.gmz(this, cancelToken))
+            using (IDisposable disposable = Logger.BeginScope(ResourceStrings.GetString(38911), null))
+            using (SqlCeConnection connection = OpenConnection(cancelToken))
             {
                 string sql = ResourceStrings.GetString(38809);
-                foreach (object[] row in CommandBuilder.gpd(connection, sql, Array.Empty<KeyValuePair<string, object>>()))
+                foreach (object[] row in CommandBuilder.Create(connection, sql, Array.Empty<KeyValuePair<string, object>>()))
                 {
                     cancelToken.ThrowIfCancellationRequested();
-                    SourceDbGroupStatisticsGroup group = InstanceHolder02.gvh();
-                    InstanceHolder03.gvj(group, ValueConverter.gpj(row[0]));
-                    InstanceHolder04.gvl(group, ValueConverter.gpj(row[1]));
-                    InstanceHolder05.gvn(group, LongValueReader.grt(row[2]));
-                    InstanceHolder06.gvp(group, LongValueReader.grt(row[3]));
+                    SourceDbGroupStatisticsGroup group = new SourceDbGroupStatisticsGroup();
+                    group.Id = ValueConverter.ToInt32(row[0]);
+                    group.UseCounter = ValueConverter.ToInt32(row[1]);
+                    group.StartTime = LongValueReader.ToInt64(row[2]);
+                    group.EndTime = LongValueReader.ToInt64(row[3]);
                     yield return group;
                 }
             }

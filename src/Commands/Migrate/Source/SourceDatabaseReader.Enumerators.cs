@@ -25,13 +25,13 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                     {
                         case 0:
                             state = -1;
-                            disposable = SingletonHolder177.dui(ResourceStrings.GetString(39217), null);
+                            disposable = Logger.BeginScope(ResourceStrings.GetString(39217), null);
                             state = -3;
-                            connection = ConnectionFactory.gmz(reader, cancelToken);
+                            connection = reader.OpenConnection(cancelToken);
                             state = -4;
-                            SingletonHolder117.dps(ref cancelToken);
+                            cancelToken.ThrowIfCancellationRequested();
                             string sql = ResourceStrings.GetString(39407);
-                            rowEnumerator = QueryExecutor.gpf(CommandBuilder.gpd(connection, sql, Array.Empty<KeyValuePair<string, object>>()));
+                            rowEnumerator = CommandBuilder.Create(connection, sql, Array.Empty<KeyValuePair<string, object>>()).GetEnumerator();
                             state = -5;
                             break;
                         case 1:
@@ -42,11 +42,11 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                             return false;
                     }
 
-                    if (SingletonHolder219.dxo(rowEnumerator))
+                    if (rowEnumerator.MoveNext())
                     {
-                        object[] row = RowReader.gph(rowEnumerator);
-                        SourceTagSourceInstanceDocument document = JsonConvert.DeserializeObject<SourceTagSourceInstanceDocument>(NullableConverter.gpl(row[0], null), SingletonHolder132.dqw());
-                        InstanceHolder49.gyx(document, ValueConverter.gpj(row[1]));
+                        object[] row = rowEnumerator.Current;
+                        SourceTagSourceInstanceDocument document = JsonConvert.DeserializeObject<SourceTagSourceInstanceDocument>(NullableConverter.AsString(row[0], null));
+                        document.Id = ValueConverter.ToInt32(row[1]);
                         current = document;
                         state = 1;
                         finished = true;
@@ -76,7 +76,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                 state = -1;
                 if (disposable != null)
                 {
-                    SingletonHolder123.dqe(disposable);
+                    disposable.Dispose();
                 }
             }
 
@@ -85,7 +85,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                 state = -3;
                 if (connection != null)
                 {
-                    SingletonHolder123.dqe(connection);
+                    connection.Dispose();
                 }
             }
 
@@ -94,7 +94,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                 state = -4;
                 if (rowEnumerator != null)
                 {
-                    SingletonHolder123.dqe(rowEnumerator);
+                    rowEnumerator.Dispose();
                 }
             }
 
@@ -110,7 +110,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
             [DebuggerHidden]
             void IEnumerator.Reset()
             {
-                throw SingletonHolder115.dpo();
+                throw new NotSupportedException();
             }
 
             object IEnumerator.Current
@@ -126,7 +126,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
             IEnumerator<SourceTagSourceInstanceDocument> IEnumerable<SourceTagSourceInstanceDocument>.GetEnumerator()
             {
                 SourceTagInstanceDocumentEnumerator enumerator;
-                if (state == -2 && initialThreadId == SingletonHolder113.dpk())
+                if (state == -2 && initialThreadId == Environment.CurrentManagedThreadId)
                 {
                     state = 0;
                     enumerator = this;
@@ -165,7 +165,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
             public SourceTagInstanceCacheDocumentEnumerator(int initialState)
             {
                 state = initialState;
-                threadId = SingletonHolder113.dpk();
+                threadId = Environment.CurrentManagedThreadId;
             }
 
             [DebuggerHidden]
@@ -208,13 +208,13 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                     {
                         case 0:
                             state = -1;
-                            disposable = SingletonHolder177.dui(ResourceStrings.GetString(39253), null);
+                            disposable = Logger.BeginScope(ResourceStrings.GetString(39253), null);
                             state = -3;
-                            connection = ConnectionFactory.gmz(reader, cancellationToken);
+                            connection = reader.OpenConnection(cancellationToken);
                             state = -4;
-                            SingletonHolder117.dps(ref cancellationToken);
+                            cancellationToken.ThrowIfCancellationRequested();
                             string sql = ResourceStrings.GetString(39055);
-                            rowEnumerator = QueryExecutor.gpf(CommandBuilder.gpd(connection, sql, Array.Empty<KeyValuePair<string, object>>()));
+                            rowEnumerator = CommandBuilder.Create(connection, sql, Array.Empty<KeyValuePair<string, object>>()).GetEnumerator();
                             state = -5;
                             break;
                         case 1:
@@ -225,11 +225,11 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                             return false;
                     }
 
-                    if (SingletonHolder219.dxo(rowEnumerator))
+                    if (rowEnumerator.MoveNext())
                     {
-                        object[] row = RowReader.gph(rowEnumerator);
-                        SourceTagSourceInstanceCacheDocument document = JsonConvert.DeserializeObject<SourceTagSourceInstanceCacheDocument>(SingletonHolder042.djy(row[0]), SingletonHolder132.dqw());
-                        InstanceHolder55.gzj(document, ValueConverter.gpj(row[1]));
+                        object[] row = rowEnumerator.Current;
+                        SourceTagSourceInstanceCacheDocument document = JsonConvert.DeserializeObject<SourceTagSourceInstanceCacheDocument>(NullableConverter.AsString(row[0], null));
+                        document.Id = ValueConverter.ToInt32(row[1]);
                         current = document;
                         state = 1;
                         finished = true;
@@ -259,7 +259,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                 state = -1;
                 if (disposable != null)
                 {
-                    SingletonHolder123.dqe(disposable);
+                    disposable.Dispose();
                 }
             }
 
@@ -268,7 +268,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                 state = -3;
                 if (connection != null)
                 {
-                    SingletonHolder123.dqe(connection);
+                    connection.Dispose();
                 }
             }
 
@@ -277,7 +277,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                 state = -4;
                 if (rowEnumerator != null)
                 {
-                    SingletonHolder123.dqe(rowEnumerator);
+                    rowEnumerator.Dispose();
                 }
             }
 
@@ -293,7 +293,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
             [DebuggerHidden]
             void IEnumerator.Reset()
             {
-                throw SingletonHolder115.dpo();
+                throw new NotSupportedException();
             }
 
             object IEnumerator.Current
@@ -309,7 +309,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
             IEnumerator<SourceTagSourceInstanceCacheDocument> IEnumerable<SourceTagSourceInstanceCacheDocument>.GetEnumerator()
             {
                 SourceTagInstanceCacheDocumentEnumerator enumerator;
-                if (state == -2 && threadId == SingletonHolder113.dpk())
+                if (state == -2 && threadId == Environment.CurrentManagedThreadId)
                 {
                     state = 0;
                     enumerator = this;
@@ -348,7 +348,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
             public SourceServerEnumerator(int initialState)
             {
                 state = initialState;
-                threadId = SingletonHolder113.dpk();
+                threadId = Environment.CurrentManagedThreadId;
             }
 
             [DebuggerHidden]
@@ -365,12 +365,12 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                             {
                                 if (currentState == -5 || currentState == 1)
                                 {
-                                    InstanceHolder58.gzp(this);
+                                    ReleaseRowEnumerator();
                                 }
                             }
                             finally
                             {
-                                InstanceHolder59.gzr(this);
+                                ReleaseConnection();
                             }
                         }
                     }
@@ -391,13 +391,13 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                     {
                         case 0:
                             state = -1;
-                            disposable = SingletonHolder177.dui(ResourceStrings.GetString(39120), null);
+                            disposable = Logger.BeginScope(ResourceStrings.GetString(39120), null);
                             state = -3;
-                            connection = ConnectionFactory.gmz(reader, cancelToken);
+                            connection = reader.OpenConnection(cancelToken);
                             state = -4;
-                            SingletonHolder117.dps(ref cancelToken);
+                            cancelToken.ThrowIfCancellationRequested();
                             string sql = ResourceStrings.GetString(39160);
-                            rowEnumerator = QueryExecutor.gpf(CommandBuilder.gpd(connection, sql, Array.Empty<KeyValuePair<string, object>>()));
+                            rowEnumerator = CommandBuilder.Create(connection, sql, Array.Empty<KeyValuePair<string, object>>()).GetEnumerator();
                             state = -5;
                             break;
                         case 1:
@@ -408,25 +408,25 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                             return false;
                     }
 
-                    if (SingletonHolder219.dxo(rowEnumerator))
+                    if (rowEnumerator.MoveNext())
                     {
-                        object[] row = RowReader.gph(rowEnumerator);
-                        SourceServer server = InstanceHolder61.gzv();
-                        InstanceHolder62.gzx(server, ValueConverter.gpj(row[0]));
-                        InstanceHolder63.gzz(server, NullableConverter.gpl(row[1], null));
-                        InstanceHolder64.hab(server, NullableConverter.gpl(row[2], null));
-                        InstanceHolder65.had(server, NullableConverter.gpl(row[3], null));
-                        InstanceHolder66.haf(server, DateConverter.grv(row[4]));
-                        InstanceHolder67.hah(server, (ApproveServerTagsType)ValueConverter.gpj(row[5]));
+                        object[] row = rowEnumerator.Current;
+                        SourceServer server = new SourceServer();
+                        server.Id = ValueConverter.ToInt32(row[0]);
+                        server.Url = NullableConverter.AsString(row[1], null);
+                        server.Username = NullableConverter.AsString(row[2], null);
+                        server.Password = NullableConverter.AsString(row[3], null);
+                        server.LastSyncTime = ValueConverter.ToNullableDateTime(row[4]);
+                        server.ApproveTagsType = (ApproveServerTagsType)ValueConverter.ToInt32(row[5]);
                         current = server;
                         state = 1;
                         finished = true;
                         return true;
                     }
 
-                    InstanceHolder58.gzp(this);
+                    ReleaseRowEnumerator();
                     rowEnumerator = null;
-                    InstanceHolder59.gzr(this);
+                    ReleaseConnection();
                     connection = null;
                     ReleaseDisposable();
                     disposable = null;
@@ -447,7 +447,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                 state = -1;
                 if (disposable != null)
                 {
-                    SingletonHolder123.dqe(disposable);
+                    disposable.Dispose();
                 }
             }
         }

@@ -15,20 +15,20 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
         public IEnumerable<SourceFreshBooksDailyTimeEntryPerProjectDocument> GetFreshBooksDailyTimeEntriesPerProject(CancellationToken cancellationToken)
         {
             cancellationToken.ThrowIfCancellationRequested();
-            using (SingletonHolder177.Create(ResourceStrings.GetString(39591), null))
+            using (Logger.BeginScope(ResourceStrings.GetString(39591), null))
             using (SqlCeConnection connection = ConnectionFactory.Open(this, cancellationToken))
             {
                 string sql = ResourceStrings.GetString(39734);
-                using (IEnumerator<object[]> rows = QueryExecutor.GetRows(CommandBuilder.Create(connection, sql, Array.Empty<KeyValuePair<string, object>>())))
+                using (IEnumerator<object[]> rows = CommandBuilder.Create(connection, sql, Array.Empty<KeyValuePair<string, object>>()).GetEnumerator())
                 {
                     while (rows.MoveNext())
                     {
                         object[] row = rows.Current;
                         SourceFreshBooksDailyTimeEntryPerProjectDocument document =
                             JsonConvert.DeserializeObject<SourceFreshBooksDailyTimeEntryPerProjectDocument>(
-                                NullableConverter.AsString(row[0], null), SingletonHolder132.GetSettings());
-                        InstanceHolder90.Set(document, NullableConverter.AsString(row[1], null));
-                        InstanceHolder91.Set(document, NullableConverter.AsString(row[2], null));
+                                NullableConverter.AsString(row[0], null));
+                        document.Date = NullableConverter.AsString(row[1], null);
+                        document.ProjectId = NullableConverter.AsString(row[2], null);
                         yield return document;
                     }
                 }

@@ -67,7 +67,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
             public SourceTagInstanceDocumentEnumerator(int initialState)
             {
                 state = initialState;
-                initialThreadId = SingletonHolder113.dpk();
+                initialThreadId = Environment.CurrentManagedThreadId;
             }
 
             [DebuggerHidden]
@@ -115,7 +115,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
             [DebuggerHidden]
             void IEnumerator.Reset()
             {
-                throw SingletonHolder115.dpo();
+                throw new NotSupportedException();
             }
 
             object IEnumerator.Current
@@ -131,7 +131,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
             IEnumerator<SourceServer> IEnumerable<SourceServer>.GetEnumerator()
             {
                 SourceServerEnumerator enumerator;
-                if (state == -2 && threadId == SingletonHolder113.dpk())
+                if (state == -2 && threadId == Environment.CurrentManagedThreadId)
                 {
                     state = 0;
                     enumerator = this;
@@ -151,29 +151,21 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
                 return ((IEnumerable<SourceServer>)this).GetEnumerator();
             }
 
-            // Release the row enumerator (state -4).
-            private static class InstanceHolder58
+            private void ReleaseRowEnumerator()
             {
-                public static void gzp(SourceServerEnumerator enumerator)
+                state = -4;
+                if (rowEnumerator != null)
                 {
-                    enumerator.state = -4;
-                    if (enumerator.rowEnumerator != null)
-                    {
-                        SingletonHolder123.dqe(enumerator.rowEnumerator);
-                    }
+                    rowEnumerator.Dispose();
                 }
             }
 
-            // Release the connection (state -3).
-            private static class InstanceHolder59
+            private void ReleaseConnection()
             {
-                public static void gzr(SourceServerEnumerator enumerator)
+                state = -3;
+                if (connection != null)
                 {
-                    enumerator.state = -3;
-                    if (enumerator.connection != null)
-                    {
-                        SingletonHolder123.dqe(enumerator.connection);
-                    }
+                    connection.Dispose();
                 }
             }
         }

@@ -12,25 +12,25 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
     {
         public IEnumerable<SourceTimeSheet> ReadTimeSheets(CancellationToken cancellationToken)
         {
-            using var scope = SingletonHolder177.BeginScope(ResourceStrings.GetString(38453), null);
+            using var scope = Logger.BeginScope(ResourceStrings.GetString(38453), null);
             cancellationToken.ThrowIfCancellationRequested();
             using var connection = ConnectionFactory.Create(this, cancellationToken);
             var query = ResourceStrings.GetString(38464);
             foreach (var row in CommandBuilder.ExecuteQuery(connection, query))
             {
-                yield return JsonConvert.DeserializeObject<SourceTimeSheet>(NullableConverter.ToStringOrDefault(row[0], null), SingletonHolder132.GetSerializerSettings());
+                yield return JsonConvert.DeserializeObject<SourceTimeSheet>(NullableConverter.ToStringOrDefault(row[0], null));
             }
         }
 
         public IEnumerable<SourceTagShortcut> ReadTagShortcuts(CancellationToken cancellationToken)
         {
-            using var scope = SingletonHolder177.BeginScope(ResourceStrings.GetString(39366), null);
+            using var scope = Logger.BeginScope(ResourceStrings.GetString(39366), null);
             cancellationToken.ThrowIfCancellationRequested();
             using var connection = ConnectionFactory.Create(this, cancellationToken);
             var query = ResourceStrings.GetString(39302);
             foreach (var row in CommandBuilder.ExecuteQuery(connection, query))
             {
-                yield return JsonConvert.DeserializeObject<SourceTagShortcut>(NullableConverter.ToStringOrDefault(row[0], null), SingletonHolder132.GetSerializerSettings());
+                yield return JsonConvert.DeserializeObject<SourceTagShortcut>(NullableConverter.ToStringOrDefault(row[0], null));
             }
         }
     }

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Globalization;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using ManicTime.Client.Win.Migrator.Commands.Migrate.Source;
@@ -17,7 +19,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
 
         public async Task<SqlChangeLog> GetChangeLogAsync(IDatabaseTransaction transaction, string changeLogKey, CancellationToken cancellationToken)
         {
-            using (SingletonHolder177.dui(ResourceStrings.GetString(35737), null))
+            using (Logger.BeginScope(ResourceStrings.GetString(35737), null))
             {
                 var rows = await this.documentDatabase
                     .GetAsync<ChangeLogDto>(transaction, DocumentQuery.All.WithKeys(new[] { changeLogKey }), cancellationToken)
@@ -28,7 +30,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
 
         public async Task<SqlChangeLog> UpdateChangeLogAsync(IDatabaseTransaction transaction, SqlChangeLog changeLog, CancellationToken cancellationToken)
         {
-            using (SingletonHolder177.dui(ResourceStrings.GetString(35756), null))
+            using (Logger.BeginScope(ResourceStrings.GetString(35756), null))
             {
                 var output = await this.documentDatabase.UpdateAsync(transaction, changeLog.ToDto(), cancellationToken).ConfigureAwait(false);
                 return output.ToSqlChangeLog();
@@ -37,7 +39,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
 
         public Task CreateEnvironmentDocumentAsync(IDatabaseTransaction transaction, string environmentId, CancellationToken cancellationToken)
         {
-            using (SingletonHolder177.dui(ResourceStrings.GetString(35048), null))
+            using (Logger.BeginScope(ResourceStrings.GetString(35048), null))
             {
                 return this.documentDatabase.CreateAsync(transaction, new TextValues { EnvironmentId = environmentId }, cancellationToken);
             }
@@ -51,7 +53,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
                 return Task.FromResult<ViewTimeline>(null);
             }
 
-            using (SingletonHolder177.dui(ResourceStrings.GetString(35058), null))
+            using (Logger.BeginScope(ResourceStrings.GetString(35058), null))
             {
                 var timeline = new ViewTimeline
                 {
@@ -72,7 +74,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
 
         public Task CreateContentRowAsync(IDatabaseTransaction transaction, string changeLogKey, int contentId, byte[] content, CancellationToken cancellationToken)
         {
-            using (SingletonHolder177.dui(ResourceStrings.GetString(34847), null))
+            using (Logger.BeginScope(ResourceStrings.GetString(34847), null))
             {
                 var table = this.timelineDatabaseProvider.GetContentTable(changeLogKey);
                 return transaction.InsertAsync(table, new[] { new DbRow(new object[] { contentId, content }) }, cancellationToken);
@@ -81,7 +83,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
 
         public Task CreateChangeRowAsync(IDatabaseTransaction transaction, string changeLogkey, int lastSequence, int contentId, CancellationToken cancellationToken)
         {
-            using (SingletonHolder177.dui(ResourceStrings.GetString(34862), null))
+            using (Logger.BeginScope(ResourceStrings.GetString(34862), null))
             {
                 var sql = $"INSERT INTO {changeLogkey.GetChangeTableName()} (LogSequenceId, LogBlockId) VALUES (@LastSequence, @ContentId)";
                 var parameters = new DbQueryParameter[]
@@ -137,7 +139,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
 
             internal string GetEnvironmentId(TextValues environment) => environment.EnvironmentId;
 
-            internal string EncodeKey(string key) => SingletonHolder594.fal(SingletonHolder244.dzm(SingletonHolder593.faj(key)));
+            internal string EncodeKey(string key) => Uri.EscapeDataString(key.Trim().Normalize(NormalizationForm.FormC));
 
             internal TextValues ApplyEnvironmentMetadata(TextValues environment, DocumentMetadata metadata)
             {
@@ -148,11 +150,11 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
 
             internal string GetTimelineKey(ViewTimeline timeline) => timeline.Key;
 
-            internal string EncodeTimelineKey(string key) => SingletonHolder594.fal(SingletonHolder244.dzm(SingletonHolder593.faj(key)));
+            internal string EncodeTimelineKey(string key) => Uri.EscapeDataString(key.Trim().Normalize(NormalizationForm.FormC));
 
             internal ViewTimeline ApplyTimelineMetadata(ViewTimeline timeline, DocumentMetadata metadata)
             {
-                timeline.Id = SingletonHolder596.fap(metadata.Id);
+                timeline.Id = int.Parse(metadata.Id, CultureInfo.InvariantCulture);
                 timeline.Key = metadata.Key;
                 timeline.UpdatedOn = metadata.UpdatedOn;
                 timeline.CreatedOn = metadata.CreatedOn;
@@ -162,7 +164,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
             internal string GetChangeLogKey(ChangeLogDto changeLog) => changeLog.Key;
 
             internal string EncodeChangeLogKey(string key) =>
-                SingletonHolder594.fal(key != null ? SingletonHolder244.dzm(SingletonHolder593.faj(key)) : string.Empty);
+                Uri.EscapeDataString(key != null ? key.Trim().Normalize(NormalizationForm.FormC) : string.Empty);
 
             internal ChangeLogDto ApplyChangeLogMetadata(ChangeLogDto changeLog, DocumentMetadata metadata)
             {
