@@ -23,11 +23,11 @@ internal static class TripleDesHelper
         using var tdes = new TripleDESCryptoServiceProvider();
         var key = "123456781234567812345678".Select(c => (byte)c).ToArray();
         var initVector = "12345678".Select(c => (byte)c).ToArray();
-        using var encryptor = tdes.CreateDecryptor(key, initVector);
+        using var decryptor = tdes.CreateDecryptor(key, initVector);
 
         var connectionStringBytes = Convert.FromBase64String(protectedConnectionString);
 
-        var decryptedConnectionString = encryptor.TransformFinalBlock(connectionStringBytes, 0, connectionStringBytes.Length);
+        var decryptedConnectionString = decryptor.TransformFinalBlock(connectionStringBytes, 0, connectionStringBytes.Length);
 
         return Encoding.UTF8.GetString(decryptedConnectionString);
     }

@@ -9,11 +9,11 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
 {
     public partial class SourceDatabaseReader
     {
-        public IEnumerable<SourceFolder> GetSourceYearFolders (CancellationToken cancellationToken, int ownerId)
+        public IEnumerable<SourceFolder> GetSourceFolders(CancellationToken cancellationToken, int timelineId)
         {
             using (LoggingSource.Scope(ResourceStrings.GetString(36935), null))
             {
-                string sql = String.Format(ResourceStrings.GetString(36945), ownerId);
+                string sql = String.Format(ResourceStrings.GetString(36945), timelineId);
 
                 cancellationToken.ThrowIfCancellationRequested();
                 using (SqlCeConnection connection = OpenConnection(cancellationToken))
@@ -45,14 +45,14 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
             }
         }
 
-        public IEnumerable<SourceFolder> GetSourceFoldersWithEvents(CancellationToken cancellationToken, string[] columnNames)
+        public IEnumerable<SourceFolder> GetSourceFoldersWithEvents(CancellationToken cancellationToken, string[] folderNames)
         {
-            LoggingSource.Notice("Reading source folders with events: '{0}' from database", String.Join(",", columnNames));
+            LoggingSource.Notice("Reading source folders with events: '{0}' from database", String.Join(",", folderNames));
 
             using (LoggingSource.Scope(ResourceStrings.GetString(36935), null))
             {
                 string sql = EmbeddedResourceLoader.GetString("GetSourceFoldersWithEvents.txt")
-                    .Replace("@FOLDERS",String.Join(",", columnNames.Select((x)=>String.Format("'{0}'", (x ?? String.Empty).Replace("'", "''")))));
+                    .Replace("@FOLDERS",String.Join(",", folderNames.Select((x)=>String.Format("'{0}'", (x ?? String.Empty).Replace("'", "''")))));
 
                 cancellationToken.ThrowIfCancellationRequested();
                 using (SqlCeConnection connection = OpenConnection(cancellationToken))

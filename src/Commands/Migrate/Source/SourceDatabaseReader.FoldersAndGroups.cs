@@ -7,13 +7,13 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
 {
     public partial class SourceDatabaseReader
     {
-        private IEnumerable<SourceFolder> GetFolders(CancellationToken cancellationToken, string[] groupNames)
+        private IEnumerable<SourceFolder> GetFolders(CancellationToken cancellationToken, string[] folderNames)
         {
             using (PerformanceLog.Measure(nameof(GetFolders), null))
             using (var connection = OpenDatabase(cancellationToken))
             {
                 cancellationToken.ThrowIfCancellationRequested();
-                var parameters = groupNames.Select((name, index) => new KeyValuePair<string, object>("@name" + index, name)).ToArray();
+                var parameters = folderNames.Select((name, index) => new KeyValuePair<string, object>("@name" + index, name)).ToArray();
                 var sql = $"SELECT id, name, create_time, modification_time FROM folder WHERE name in ({string.Join(", ", parameters.Select(p => p.Key))})";
 
                 foreach (var row in connection.ExecuteFetchReader(sql, parameters))
@@ -24,9 +24,9 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
             }
         }
 
-        private IEnumerable<SourceGroup> Impl(CancellationToken cancellationToken, int[] groupIds)
+        private IEnumerable<SourceGroup> GetGroups(CancellationToken cancellationToken, int[] groupIds)
         {
-            using (PerformanceLog.Measure(nameof(Impl), null))
+            using (PerformanceLog.Measure(nameof(GetGroups), null))
             using (var connection = OpenDatabase(cancellationToken))
             {
                 cancellationToken.ThrowIfCancellationRequested();
@@ -44,9 +44,9 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
             }
         }
 
-        private IEnumerable<SourceGroup> Impl(CancellationToken cancellationToken, string[] groupNames)
+        private IEnumerable<SourceGroup> GetGroups(CancellationToken cancellationToken, string[] groupNames)
         {
-            using (PerformanceLog.Measure(nameof(Impl), null))
+            using (PerformanceLog.Measure(nameof(GetGroups), null))
             using (var connection = OpenDatabase(cancellationToken))
             {
                 cancellationToken.ThrowIfCancellationRequested();

@@ -17,14 +17,14 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
 				{
 					foreach (object[] item in cnn.ExecuteQuery(sql))
 					{
-						string text = (string)item[1];
-						string text2 = (string)item[3];
+						string resourceKey = (string)item[1];
+						string directory = (string)item[3];
 						yield return new SourceGroup
 						{
 							ResourceId = (byte[])item[0],
-							ResourceKey = text,
+							ResourceKey = resourceKey,
 							Position = (int)item[2],
-							Directory = (string.IsNullOrEmpty(text2) ? null : OdbcPrefix.Construct(text2))
+							Directory = (string.IsNullOrEmpty(directory) ? null : OdbcPrefix.Construct(directory))
 						};
 					}
 				}
@@ -54,12 +54,12 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
 				}
 			}
 		}
-		private IEnumerable<SourceActivity> GetActivities(CancellationToken cancelToken, int filterId)
+		private IEnumerable<SourceActivity> GetActivities(CancellationToken cancelToken, int groupId)
 		{
 			using (SqlCeConnection connection = OpenConnection(cancelToken))
 			{
 				cancelToken.ThrowIfCancellationRequested();
-				string sql = "SELECT ID,COLOR,TEMPLATE,NAME,EXTENSION,ACTIVE,PRIVATE,MODIFIED,FIRST_TIME_STAMP,LAST_TIME_STAMP FROM ACTIVITY" + string.Format(" WHERE GROUP_ID = {0}", filterId);
+				string sql = "SELECT ID,COLOR,TEMPLATE,NAME,EXTENSION,ACTIVE,PRIVATE,MODIFIED,FIRST_TIME_STAMP,LAST_TIME_STAMP FROM ACTIVITY" + string.Format(" WHERE GROUP_ID = {0}", groupId);
 				IDisposable command = Profiler.Step("GetActivities", null);
 				try
 				{

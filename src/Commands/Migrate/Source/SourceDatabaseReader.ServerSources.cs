@@ -49,7 +49,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Source
             }
         }
 
-        public IEnumerable<SourceTimelineShare> GetServerTimelineSharePublicTypes(CancellationToken cancellationToken)
+        public IEnumerable<SourceTimelineShare> GetServerTimelineShares(CancellationToken cancellationToken)
         {
             using (var connection = SqlHelper.CreateConnectionForDatabaseFile(Constants.ServerDatabase, cancellationToken))
             {
