@@ -32,14 +32,14 @@ internal static class MigrationHelpers
 		result.ReportToDate(timeSheet.DateRangeViewSave?.To.ToString());
 
 
-		result.ReportEntireSeries((int)timeSheet.IsEntireSeries);
+		result.ReportEntireSeries(timeSheet.IsEntireSeries);
 		result.ReportInterval(timeSheet.Report.Interval);
 		result.ResultRows(timeSheet.Report.ResultRows);
 		result.ExcludedLabels(string.Join(Environment.NewLine, timeSheet.Report.ExcludedLabels));
 		result.SelectedColumns(string.Join(Environment.NewLine, getColumns(timeSheet.Columns.SelectedColumns, migrationInfo)));
 		result.RowsSorting(timeSheet.Display.RowsSorting);
 		result.ShowActivityTime(timeSheet.Display.ShowActivityTime);
-		result.ShowTimelineTime((int)timeSheet.Display.ShowTimelineTime);
+		result.ShowTimelineTime(timeSheet.Display.ShowTimelineTime);
 		result.ShowTimelineTimePercentage(timeSheet.Display.ShowTimelineTimePercentage);
 		result.ShowTimelineTimePercentageWithConversion(timeSheet.ShowTimelineTimePercentageWithConversion);
 		result.ShowWorkTime(timeSheet.ShowWorkTime);
@@ -56,16 +56,16 @@ internal static class MigrationHelpers
 		{
 			string value;
 
-			if (tryGetRowsSorting(column, migrationInfo, out value) || tryGetRowsSortingString(column, migrationInfo, out value))
+			if (tryGetTimelineFieldColumn(column, migrationInfo, out value) || tryGetTimelineColumn(column, migrationInfo, out value))
 			{
 				yield return value;
 			}
 		}
 	}
 
-	private static bool tryGetRowsSorting(string snippet, MigrationInfo migrationInfo, out string value)
+	private static bool tryGetTimelineFieldColumn(string snippet, MigrationInfo migrationInfo, out string value)
 	{
-		int snippetNumber;
+		int sourceTimelineId;
 		string keyName;
 		value = null;
 
@@ -81,12 +81,12 @@ internal static class MigrationHelpers
 			return false;
 		}
 
-		if (!int.TryParse(values[0], out snippetNumber))
+		if (!int.TryParse(values[0], out sourceTimelineId))
 		{
 			return false;
 		}
 
-		if (!migrationInfo.TimelineKeys.TryGetValue(snippetNumber, out keyName))
+		if (!migrationInfo.TimelineKeys.TryGetValue(sourceTimelineId, out keyName))
 		{
 			return false;
 		}
@@ -104,24 +104,22 @@ internal static class MigrationHelpers
 		return true;
 	}
 
-	private static bool tryGetRowsSortingString(string snippet, MigrationInfo migrationInfo, out string value)
+	private static bool tryGetTimelineColumn(string snippet, MigrationInfo migrationInfo, out string value)
 	{
-		int snippetInt;
+		int sourceTimelineId;
 		value = null;
 
-		bool success = int.TryParse(snippet, out snippetInt);
-
-		if (!success)
+		if (!int.TryParse(snippet, out sourceTimelineId))
 		{
 			return false;
 		}
 
-		if (!migrationInfo.ViewTimelines.ContainsKey(snippetInt))
+		if (!migrationInfo.ViewTimelines.ContainsKey(sourceTimelineId))
 		{
 			return false;
 		}
 
-		ViewTimeline viewTimeline = migrationInfo.ViewTimelines[snippetInt];
+		ViewTimeline viewTimeline = migrationInfo.ViewTimelines[sourceTimelineId];
 
 		if (viewTimeline.Type == "HierarchyKey")
 		{

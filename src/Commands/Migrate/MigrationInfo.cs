@@ -34,7 +34,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate
         public Dictionary<int, string> TimelineKeys => sourceTimelineIdToTargetTimelineMap.ToDictionary(pair => pair.Key, pair => pair.Value.TimelineKey);
 
         // a server timeline's address names the source server; it becomes the id of that server's migrated settings
-        public bool TryGetPrevTimelineDisplayName(int sourceServerId, out string targetServerId)
+        public bool TryGetTargetServerId(int sourceServerId, out string targetServerId)
         {
             return sourceServerIdToTargetServerIdMap.TryGetValue(sourceServerId, out targetServerId);
         }

@@ -41,9 +41,9 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
         }
 
         private static bool TryGetTimelineSettings(SourceTimeline sourceTimeline, string timelineKey, MigrationInfo migrationInfo,
-            out string key, out string version, out string name, out Dictionary<string, object> groupingSettings)
+            out string key, out string sourceAddress, out string schemaName, out Dictionary<string, object> properties)
         {
-            return TimelinePluginsHelper.MigrateTargetValues(sourceTimeline, timelineKey, migrationInfo, out key, out version, out name, out groupingSettings);
+            return TimelinePluginsHelper.MigrateTargetValues(sourceTimeline, timelineKey, migrationInfo, out key, out sourceAddress, out schemaName, out properties);
         }
     }
 }

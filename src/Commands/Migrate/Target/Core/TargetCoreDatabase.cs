@@ -48,7 +48,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
         public Task<ViewTimeline> CreateViewTimelineAsync(IDatabaseTransaction transaction, SourceTimeline sourceTimeline, string timelineKey, MigrationInfo migrationInfo,
             CancellationToken cancellationToken)
         {
-            if (!TryGetTimelineSettings(sourceTimeline, timelineKey, migrationInfo, out var key, out var version, out var name, out var groupingSettings))
+            if (!TryGetTimelineSettings(sourceTimeline, timelineKey, migrationInfo, out var key, out var sourceAddress, out var schemaName, out var properties))
             {
                 return Task.FromResult<ViewTimeline>(null);
             }
@@ -59,13 +59,13 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
                 {
                     Id = sourceTimeline.Id,
                     Key = key,
-                    SchemaName = name,
-                    SourceAddress = version,
+                    SchemaName = schemaName,
+                    SourceAddress = sourceAddress,
                     DisplayName = sourceTimeline.DisplayName,
                     BaseSchemaName = string.IsNullOrEmpty(sourceTimeline.GenericTypeName) ? null : sourceTimeline.GenericTypeName,
                     DisplayOrder = sourceTimeline.DisplayOrder,
                     SourceType = sourceTimeline.SourceTypeName,
-                    Properties = groupingSettings,
+                    Properties = properties,
                     UpdateInterval = sourceTimeline.UpdateInterval
                 };
                 return this.documentDatabase.CreateAsync(transaction, timeline, cancellationToken);

@@ -71,14 +71,12 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.TagSource
                 return null;
             }
 
-            TagCombinationListDto tagCombinationListDto = new TagCombinationListDto
+            return new TagCombinationListDto
             {
                 Id = id,
                 Combinations = sourceTagSourceInstanceCacheDocument.GetCachedValue().Select(x => new TagCombinationDto(x.Time, x.Value)).ToArray(),
                 Version = sourceTagSourceInstanceCacheDocument.GetVersion()
             };
-
-            return tagCombinationListDto;
         }
     }
 }

@@ -17,13 +17,13 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Plugins.ServerTi
                 return false;
             }
 
-            int id;
-            if (!int.TryParse(parameters[0], out id))
+            int sourceServerId;
+            if (!int.TryParse(parameters[0], out sourceServerId))
             {
                 return false;
             }
-            string displayName;
-            if (!migrationInfo.TryGetPrevTimelineDisplayName(id, out displayName))
+            string targetServerId;
+            if (!migrationInfo.TryGetTargetServerId(sourceServerId, out targetServerId))
             {
                 return false;
             }
@@ -37,7 +37,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Plugins.ServerTi
                 return false;
             }
 
-            sourceAddress = $"{displayName}:{timelineKey}";
+            sourceAddress = $"{targetServerId}:{timelineKey}";
             return true;
         }
     }
