@@ -29,8 +29,7 @@ namespace ManicTime.Client.Win.Migrator
 
         public async Task<int> RunAsync(CancellationToken cancellationToken)
         {
-            bool createWindowsService = commandLineParserResult.CreateWindowsService == true;
-            if (createWindowsService)
+            if (commandLineParserResult.IsValid == true)
             {
                 this.startupServiceRegistry.AddMigrateCommandStartupServices();
             }

@@ -16,7 +16,7 @@ using Timeline = Shared.Storage.Timelines.Timeline;
 
 internal partial class MigrationStartupService : IStartupService
 {
-	private async Task<Tuple<ChangeLog, EntityKeyItem[]>> BuildChangeLogAsync(Timeline targetTimeline, IDatabaseTransaction transaction, CancellationToken token, int index, int total, SourceTimeline sourceTimeline, Dictionary<int, int> idMap)
+	private async Task<Tuple<ChangeLog, EntityKeyItem[]>> BuildChangeLogAsync(Timeline targetTimeline, IDatabaseTransaction transaction, CancellationToken token, int activityCount, int totalActivityCount, SourceTimeline sourceTimeline, Dictionary<int, int> idMap)
 	{
 		ChangeLogWriteContext context = new ChangeLogWriteContext();
 		context.Token = token;
@@ -27,10 +27,10 @@ internal partial class MigrationStartupService : IStartupService
 		using (PerformanceScope.Start(ResourceStrings.GetString(34771), null))
 		{
 			Log.Info(ResourceStrings.GetString(34808), context.Timeline.TimelineKey.ToString());
-			if (index == 0)
+			if (activityCount == 0)
 				return null;
 
-			context.ProgressCallback = progressReport.BeginStep(index, SourceSizeThresholdPercent * index / total);
+			context.ProgressCallback = progressReport.BeginStep(activityCount, SourceSizeThresholdPercent * activityCount / totalActivityCount);
 
 			SqlChangeLog sqlLog = await targetCoreDatabase.GetChangeLogAsync(context.Transaction, context.Timeline.Id, context.Token).ConfigureAwait(false);
 
@@ -39,15 +39,15 @@ internal partial class MigrationStartupService : IStartupService
 			context.ProcessedCount = 0;
 			context.PendingChanges = new System.Collections.Concurrent.ConcurrentQueue<Change>();
 			context.EntityKeys = new List<EntityKeyItem>();
-			Dictionary<int, int> activityMap = new Dictionary<int, int>();
+			Dictionary<int, int> folderIdMap = new Dictionary<int, int>();
 			Dictionary<int, int> groupMap = new Dictionary<int, int>();
-			Dictionary<int, int> timelineMap = new Dictionary<int, int>();
+			Dictionary<int, int> groupListIdMap = new Dictionary<int, int>();
 			Dictionary<int, string> nameMap = new Dictionary<int, string>();
 			Dictionary<string, int> keyMap = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
-			Dictionary<string, int> tagMap = new Dictionary<string, int>();
+			Dictionary<string, int> groupListIdByHash = new Dictionary<string, int>();
 			Action<Change> changeCallback = context.WriteChange;
 
-			Change[] groupChanges = ReadChangeLogs(sourceTimeline.TypeName, context.Timeline.Schema, activityMap, groupMap, nameMap, keyMap, context.Token);
+			Change[] groupChanges = ReadChangeLogs(sourceTimeline.TypeName, context.Timeline.Schema, folderIdMap, groupMap, nameMap, keyMap, context.Token);
 
 			Change firstGroupChange = groupChanges.FirstOrDefault();
 			RandomSequence firstSequence = firstGroupChange == null ? null : firstGroupChange.Sequence;
@@ -56,18 +56,18 @@ internal partial class MigrationStartupService : IStartupService
 			int remaining = groupChanges.Any() ? groupChanges.Max(DelegateCache.Instance.GetChangeId) : 0;
 			EnumerableHelper.Each(groupChanges, changeCallback);
 
-			Change[] tagChanges = ReadChangeLogsByFolder(sourceTimeline.TypeName, sourceTimeline.Id, activityMap, lastSequence, remaining, context.Token);
+			Change[] folderChanges = ReadChangeLogsByFolder(sourceTimeline.TypeName, sourceTimeline.Id, folderIdMap, lastSequence, remaining, context.Token);
 
 			if (firstSequence == null)
 			{
-				Change firstTagChange = tagChanges.FirstOrDefault();
-				firstSequence = firstTagChange == null ? null : firstTagChange.Sequence;
+				Change firstFolderChange = folderChanges.FirstOrDefault();
+				firstSequence = firstFolderChange == null ? null : firstFolderChange.Sequence;
 			}
-			Change lastTagChange = tagChanges.LastOrDefault();
-			RandomSequence lastTagSequence = lastTagChange == null ? null : lastTagChange.Sequence;
-			lastSequence = lastTagSequence ?? lastSequence;
-			remaining = tagChanges.Any() ? tagChanges.Max(DelegateCache.Instance.GetChangeId) : remaining;
-			EnumerableHelper.Each(tagChanges, changeCallback);
+			Change lastFolderChange = folderChanges.LastOrDefault();
+			RandomSequence lastFolderSequence = lastFolderChange == null ? null : lastFolderChange.Sequence;
+			lastSequence = lastFolderSequence ?? lastSequence;
+			remaining = folderChanges.Any() ? folderChanges.Max(DelegateCache.Instance.GetChangeId) : remaining;
+			EnumerableHelper.Each(folderChanges, changeCallback);
 
 			IDisposable readScope = PerformanceScope.Start(ResourceStrings.GetString(34803), null);
 			Task flushTask = null;
@@ -80,7 +80,7 @@ internal partial class MigrationStartupService : IStartupService
 
 					using (PerformanceScope.Start(ResourceStrings.GetString(34561), null))
 					{
-						Change[] activityChanges = BuildChangeLogs(sourceTimeline.TypeName, context.Timeline.Schema, batch, activityMap, groupMap, timelineMap, nameMap, keyMap, tagMap, idMap, lastSequence, remaining, context.Token);
+						Change[] activityChanges = BuildChangeLogs(sourceTimeline.TypeName, context.Timeline.Schema, batch, folderIdMap, groupMap, groupListIdMap, nameMap, keyMap, groupListIdByHash, idMap, lastSequence, remaining, context.Token);
 						firstSequence = firstSequence ?? activityChanges.First().Sequence;
 						lastSequence = activityChanges.Last().Sequence;
 						remaining = activityChanges.Max(DelegateCache.Instance.GetChangeId);
@@ -115,7 +115,7 @@ internal partial class MigrationStartupService : IStartupService
 				context.LastChangeLogId = saveResult.Item1;
 			}
 
-			context.ProgressCallback.Invoke(index);
+			context.ProgressCallback.Invoke(activityCount);
 
 			if (firstSequence != null)
 			{

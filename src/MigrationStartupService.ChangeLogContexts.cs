@@ -32,7 +32,7 @@ internal partial class MigrationStartupService
         // true when no group has this key hash (it is missing from the source)
         internal bool IsMissing(string keyHash) => !GroupsById.Values.Any(group => group.Key == keyHash);
 
-        internal SourceGroup FindGroupNamed(string keyHash) => GroupsById.Values.First(group => group.Key == keyHash);
+        internal SourceGroup FindGroup(string keyHash) => GroupsById.Values.First(group => group.Key == keyHash);
     }
 
     internal sealed class FolderChangeContext

@@ -18,8 +18,7 @@ using Shared.Storage.Timelines.ChangeLogs;
 using Shared.Storage.Timelines.ChangeLogs.Indexes;
 using Shared.Storage.Timelines.ChangeLogs.Indexes.EntityKey;
 
-// LoadTimelinesAsync, written from the fields of its compiled form LoadTimelinesStateMachine: every source timeline
-// becomes a target timeline with its view timeline and its change log.
+// LoadTimelinesAsync: every source timeline becomes a target timeline with its view timeline and its change log.
 internal partial class MigrationStartupService
 {
     // a migrated timeline is known by "t" and its source id (the key ServerMigration gives a shared timeline's home)
@@ -118,7 +117,7 @@ internal partial class MigrationStartupService
         {
             try
             {
-                Builder.SetResult(Owner.BuildChangeLogAsync(TargetTimeline, Transaction, Token, Index, Total, CurrentSourceTimeline, IdMap).GetAwaiter().GetResult());
+                Builder.SetResult(Owner.BuildChangeLogAsync(TargetTimeline, Transaction, Token, ActivityCount, TotalActivityCount, CurrentSourceTimeline, IdMap).GetAwaiter().GetResult());
             }
             catch (Exception exception)
             {

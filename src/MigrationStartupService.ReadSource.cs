@@ -21,7 +21,7 @@ internal partial class MigrationStartupService : IStartupService
             int? sourceValue = sourceReader.GetSequenceValue(ResourceStrings.GetString(34077), cancellationToken);
             if (sourceValue.HasValue && sourceValue.Value != 0)
             {
-                settings = settings.Add(ResourceStrings.GetString(34067), (object)sourceValue.Value);
+                settings = settings.Add(ResourceStrings.GetString(34067), sourceValue.Value);
             }
         }
     }
@@ -32,13 +32,13 @@ internal partial class MigrationStartupService : IStartupService
         using (Logger.BeginScope(ResourceStrings.GetString(34105), null))
         {
             Tuple<int?, SettingsServerDto[]> result = ServerMigration.MigrateServers(sourceReader, importSink, migration, cancellationToken);
-            int? timelineId = result.Item1;
+            int? primaryServerId = result.Item1;
             SettingsServerDto[] servers = result.Item2;
             if (!servers.Any())
             {
                 return;
             }
-            migration.SetPrimaryServer(timelineId);
+            migration.SetPrimaryServer(primaryServerId);
             SettingsServerDto server = servers.First(DelegateCache.Instance.IsSyncNotPaused);
             otherServers = servers.Except(new[] { server }).ToArray();
             settings = settings.Add(ResourceStrings.GetString(34122), server);
@@ -101,7 +101,7 @@ internal partial class MigrationStartupService : IStartupService
                 {
                     folders.AddRange(sourceReader.GetFolders(folderIds, cancellationToken).ToDictionary(DelegateCache.Instance.GetFolderId));
                 }
-                foreach (var group in groupKeys.Select(usageContext.FindGroupNamed))
+                foreach (var group in groupKeys.Select(usageContext.FindGroup))
                 {
                     TryMigrateGroup(tableName, schema, group.GroupId, changeContext.Map, groupIdMap, namesById, usageContext.GroupsById, folders, changes, idsByName, ref sequence, ref changeId);
                 }
@@ -111,14 +111,14 @@ internal partial class MigrationStartupService : IStartupService
         }
     }
 
-    private Change[] ReadChangeLogsByFolder(string tableName, int groupId, Dictionary<int, int> folderIdMap, RandomSequence sequence, int changeId, CancellationToken cancellationToken)
+    private Change[] ReadChangeLogsByFolder(string tableName, int timelineId, Dictionary<int, int> folderIdMap, RandomSequence sequence, int changeId, CancellationToken cancellationToken)
     {
         var changeContext = new FolderChangeContext();
         changeContext.IdMap = folderIdMap;
         using (Logger.BeginScope(ResourceStrings.GetString(33939), null))
         {
             var filterContext = new FolderFilterContext();
-            SourceFolder[] folders = sourceReader.GetFolders(groupId, cancellationToken).ToArray();
+            SourceFolder[] folders = sourceReader.GetFolders(timelineId, cancellationToken).ToArray();
             filterContext.FolderIds = folders.Select(DelegateCache.Instance.GetFolderId).Distinct().Where(changeContext.IsNotMapped).ToArray();
             if (!filterContext.FolderIds.Any())
             {

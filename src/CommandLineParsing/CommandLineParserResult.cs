@@ -7,7 +7,7 @@ namespace ManicTime.Client.Win.Migrator.CommandLineParsing
     {
         public const string Usage = "Usage: ManicTime.Client.Win.Migrator --data-directory <folder holding ManicTime.sdf> --database-directory <work folder> [--source-file-name <file name>] [--password <source database password>]";
 
-        public bool? CreateWindowsService { get; set; }
+        public bool? IsValid { get; set; }
 
         public string DataDirectory { get; set; }
 

@@ -54,8 +54,7 @@ namespace ManicTime.Client.Win.Migrator.Infrastructure
 
         public IServiceLocator Configure()
         {
-            bool configured = this.configured;
-            if (configured)
+            if (this.configured)
             {
                 throw new InvalidOperationException("Already configured.");
             }

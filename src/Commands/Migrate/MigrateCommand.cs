@@ -84,7 +84,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate
             if (result.DatabaseDirectory == null)
                 result.Errors.Add("The database directory is missing.");
 
-            result.CreateWindowsService = result.Errors.Count == 0;
+            result.IsValid = result.Errors.Count == 0;
             return result;
         }
 
