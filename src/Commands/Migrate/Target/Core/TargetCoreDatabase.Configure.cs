@@ -20,7 +20,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
             this.timelineDatabaseProvider = timelineDatabaseProvider;
 
             documentDatabase.Configure(DocumentConfiguration.Create<TextValues>()
-                .WithIdentifier(DelegateCache.environmentNameSelector ??= DelegateCache.Default.GetEnvironmentKey, DelegateCache.encodeKeyFunc ??= DelegateCache.Default.EncodeKey)
+                .WithIdentifier(DelegateCache.environmentKeySelector ??= DelegateCache.Default.GetEnvironmentKey, DelegateCache.encodeKeyFunc ??= DelegateCache.Default.EncodeKey)
                 .WithId(DelegateCache.environmentIdSelector ??= DelegateCache.Default.GetEnvironmentId, DelegateCache.encodeKeyFunc)
                 .WithUpdater(DelegateCache.applyEnvironmentMetadata ??= DelegateCache.Default.ApplyEnvironmentMetadata));
             documentDatabase.Configure(DocumentConfiguration.Create<ViewTimeline>()

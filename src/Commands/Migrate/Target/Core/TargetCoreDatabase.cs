@@ -119,7 +119,7 @@ namespace ManicTime.Client.Win.Migrator.Commands.Migrate.Target.Core
         [Serializable]
         internal sealed class DelegateCache
         {
-            public static Func<TextValues, string> environmentNameSelector;
+            public static Func<TextValues, string> environmentKeySelector;
             public static Func<TextValues, string> environmentIdSelector;
             public static Func<string, string> encodeKeyFunc;
             public static Func<TextValues, DocumentMetadata, TextValues> applyEnvironmentMetadata;
